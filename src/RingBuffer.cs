@@ -1,0 +1,100 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+
+public class RingBuffer<T>
+{
+	T[] buffer;
+	
+	int start;
+	int end;
+	int count;
+	
+	int size;
+	
+	public RingBuffer(int size)
+	{
+		this.size = size;
+		
+		this.buffer = new T[this.size];
+		
+		this.count = 0;
+		this.start = 0;
+		this.end = 0;
+	}
+	
+	public bool IsEmpty 
+	{
+		get 
+		{
+			return count <= 0;
+		}
+	}
+	
+	public int Count 
+	{
+		get 
+		{
+			return count;
+		}
+	}
+	
+	public bool IsFull 
+	{
+		get 
+		{
+			return count >= size;
+		}
+	}
+	
+	/// <summary>
+	/// Once full, each Enqueue overwrites the slot Dequeue reads next without moving end, so the
+	/// oldest values are lost.
+	/// </summary>
+	public void Enqueue( T e ) 
+	{
+		buffer[start % size] = e;
+		
+		if (count < size) count++;
+		
+		start++;
+	}
+	
+	public T Dequeue() 
+	{
+		// On an empty buffer this returns whatever value the slot already held and still advances
+		// end.
+		T result = buffer[end % size];
+		
+		if (count > 0) count--;
+		end++;
+		
+		return result;
+	}
+	
+	public IEnumerable<T> Enum()
+	{
+		int i = 0;
+		while (i < count) 
+		{
+			yield return buffer[(end + i) % size];
+			i++;
+		}
+	}
+	
+	/// <summary>
+	/// Old values stay in the array until overwritten.
+	/// </summary>
+	public void Clear()
+	{
+		start = 0;
+		end = 0;
+		count = 0;
+	}
+	
+	public override string ToString ()
+	{
+		return string.Format ("[RingBuffer: IsEmpty={0}, Count={1}, IsFull={2}]", IsEmpty, Count, IsFull);
+	}
+}
