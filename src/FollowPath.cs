@@ -128,7 +128,7 @@ public class FollowPath : MonoBehaviour
 	{
 		if(o.GetComponent<FollowPath>())
 		{
-			GameObject.Destroy(o.GetComponent<FollowPath>());
+			GameObject.DestroyImmediate(o.GetComponent<FollowPath>());
 		}
 	}
 

@@ -45,7 +45,7 @@ public class Game : MonoBehaviour
 	void eventFire(Weapon sender) 
 	{
 		// Only these two weapon types have a fire sound.
-		if(sender.currentType == PXWeapon.Type.HAND || sender.currentType == PXWeapon.Type.KALASCH)
+		if(sender.currentType == (int)Weapon.Type.Pistole || sender.currentType == (int)Weapon.Type.Rifle)
 			AudioManager.instance.playSound(string.Format("shoot{0}", sender.currentType));
 	}
 	

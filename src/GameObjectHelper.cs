@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public static class GameObjectHelper {
   /// <summary>
@@ -17,5 +18,87 @@ public static class GameObjectHelper {
   public static T createWithComponent<T> (string name) where T : Component {
     // Defaults to an object that is removed when the scene unloads.
     return createWithComponent<T> (name, false);
+  }
+
+  /// <summary>
+  /// The first T on the object or below it, depth first; inactive children are searched too.
+  /// </summary>
+  public static T findComponentDeep<T> (this GameObject go) where T : Component {
+    var c = go.GetComponent<T> ();
+    if (c != null)
+      return c;
+    foreach (var child in go.enumChilds ()) {
+      c = child.findComponentDeep<T> ();
+      if (c != null)
+        return c;
+    }
+    return null;
+  }
+
+  public static IEnumerable<T> enumComponentsDeep<T> (this GameObject go) where T : Component {
+    foreach (var c in go.GetComponents<T> ())
+      yield return c;
+    foreach (var child in go.enumChilds ())
+      foreach (var c in child.enumComponentsDeep<T> ())
+        yield return c;
+  }
+
+  /// <summary>
+  /// The first object of that name below go (go itself not included), depth first, or null.
+  /// </summary>
+  public static GameObject findChildByNameDeep (this GameObject go, string name) {
+    foreach (var child in go.enumChilds ()) {
+      if (child.name == name)
+        return child;
+      var found = child.findChildByNameDeep (name);
+      if (found != null)
+        return found;
+    }
+    return null;
+  }
+
+  public static T ensureComponent<T> (this GameObject go) where T : Component {
+    var c = go.GetComponent<T> ();
+    if (c == null)
+      c = go.AddComponent<T> ();
+    return c;
+  }
+
+  /// <summary>
+  /// The direct children in transform order, inactive ones included.
+  /// </summary>
+  public static IEnumerable<GameObject> enumChilds (this GameObject go) {
+    var t = go.transform;
+    for (int i = 0; i < t.childCount; i++)
+      yield return t.GetChild (i).gameObject;
+  }
+
+  /// <summary>
+  /// Calls visit on go and then on every object below it.
+  /// </summary>
+  public static void visitGameObjectsDeep (this GameObject go, System.Action<GameObject> visit) {
+    visit (go);
+    foreach (var child in go.enumChilds ())
+      child.visitGameObjectsDeep (visit);
+  }
+
+  /// <summary>
+  /// The first T on the object or on one of its parents, or null.
+  /// </summary>
+  public static T findComponentUpwards<T> (this GameObject go) where T : Component {
+    for (var t = go.transform; t != null; t = t.parent) {
+      var c = t.GetComponent<T> ();
+      if (c != null)
+        return c;
+    }
+    return null;
+  }
+
+  /// <summary>
+  /// Destroys every child (at the end of the frame, as Destroy does).
+  /// </summary>
+  public static void removeAllChildren (this GameObject go) {
+    foreach (var child in new List<GameObject> (go.enumChilds ()))
+      UnityEngine.Object.Destroy (child);
   }
 }

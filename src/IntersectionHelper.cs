@@ -114,7 +114,7 @@ public static class IntersectionHelper
 		
 		/* compute t, ie, the distance before intersection */
 		t = (edge2[0]*qvec[0] + edge2[1]*qvec[1] + edge2[2]*qvec[2]) * inv_det;		
-		return true;
+		return t >= 0f;
 	}
 	
 }

@@ -258,11 +258,11 @@ public class MeshCutter {
 
     private class CutInformation{
         public List<Triangle> nonIntersections;
-        public List<Pair<Triangle, MeshGeometryHelper.TriangleIntersection>> intersections;
+        public List<Tuple<Triangle, MeshGeometryHelper.TriangleIntersection>> intersections;
 
         public CutInformation() {
             nonIntersections = new List<Triangle>();
-            intersections = new List<Pair<Triangle, MeshGeometryHelper.TriangleIntersection>>();
+            intersections = new List<Tuple<Triangle, MeshGeometryHelper.TriangleIntersection>>();
         }
     }
 
@@ -320,7 +320,7 @@ public class MeshCutter {
                 }),
             new ActionTriangleWithIntersection(
                 (Vector3 v0, Vector3 v1, Vector3 v2, int vi0, int vi1, int vi2, Vector2 uv0, Vector2 uv1, Vector2 uv2, MeshGeometryHelper.TriangleIntersection intersection) => {
-                    cutInfo.intersections.Add(new Pair<Triangle, MeshGeometryHelper.TriangleIntersection>(new Triangle(v0, v1, v2, uv0, uv1, uv2),intersection));
+                    cutInfo.intersections.Add(new Tuple<Triangle, MeshGeometryHelper.TriangleIntersection>(new Triangle(v0, v1, v2, uv0, uv1, uv2),intersection));
                 })
         );
         // delete cut obj
@@ -347,9 +347,9 @@ public class MeshCutter {
         }
 
         EdgeConnector connector = new EdgeConnector();
-        foreach (Pair<Triangle, MeshGeometryHelper.TriangleIntersection> pair in cutInfo.intersections) {
-            Triangle t = pair.First;
-            MeshGeometryHelper.TriangleIntersection intersection = pair.Second;
+        foreach (Tuple<Triangle, MeshGeometryHelper.TriangleIntersection> pair in cutInfo.intersections) {
+            Triangle t = pair.Item1;
+            MeshGeometryHelper.TriangleIntersection intersection = pair.Item2;
             connector.addEdge(new Edge(intersection.intersectionLineStart, intersection.intersectionLineEnd));
             List<Triangle> tris = MeshGeometryHelper.cutTriangle(t, intersection.intersectionLineStart, intersection.intersectionLineEnd);
             // cutTriangle always returns three triangles; the check catches a split that did not

@@ -1,0 +1,77 @@
+// Small replacement for the MiniJSON library: objects as Hashtable, arrays as ArrayList, numbers as double; parsing by System.Text.Json.
+using System;
+using System.Collections;
+using System.IO;
+using System.Text;
+using System.Text.Json;
+
+public class MiniJSON {
+	public static string jsonEncode(object json) {
+		using (var stream = new MemoryStream()) {
+			using (var writer = new Utf8JsonWriter(stream))
+				write(writer, json);
+			return Encoding.UTF8.GetString(stream.ToArray());
+		}
+	}
+
+	// invalid text gives null
+	public static object jsonDecode(string json) {
+		try {
+			using (var document = JsonDocument.Parse(json))
+				return read(document.RootElement);
+		} catch (JsonException) {
+			return null;
+		}
+	}
+
+	static void write(Utf8JsonWriter writer, object value) {
+		if (value == null) {
+			writer.WriteNullValue();
+		} else if (value is string) {
+			writer.WriteStringValue((string)value);
+		} else if (value is bool) {
+			writer.WriteBooleanValue((bool)value);
+		} else if (value is IDictionary) {
+			writer.WriteStartObject();
+			foreach (DictionaryEntry entry in (IDictionary)value) {
+				writer.WritePropertyName(entry.Key.ToString());
+				write(writer, entry.Value);
+			}
+			writer.WriteEndObject();
+		} else if (value is IList) {
+			writer.WriteStartArray();
+			foreach (var item in (IList)value)
+				write(writer, item);
+			writer.WriteEndArray();
+		} else if (value is int || value is long || value is float || value is double || value is decimal) {
+			writer.WriteNumberValue(Convert.ToDouble(value));
+		} else {
+			writer.WriteStringValue(value.ToString());
+		}
+	}
+
+	static object read(JsonElement element) {
+		switch (element.ValueKind) {
+			case JsonValueKind.Object:
+				var table = new Hashtable();
+				foreach (var property in element.EnumerateObject())
+					table[property.Name] = read(property.Value);
+				return table;
+			case JsonValueKind.Array:
+				var list = new ArrayList();
+				foreach (var item in element.EnumerateArray())
+					list.Add(read(item));
+				return list;
+			case JsonValueKind.String:
+				return element.GetString();
+			case JsonValueKind.Number:
+				return element.GetDouble();
+			case JsonValueKind.True:
+				return true;
+			case JsonValueKind.False:
+				return false;
+			default:
+				return null;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for Unity's script attributes: RequireComponent (honoured by AddComponent) and SerializeField.
+using System;
+
+namespace UnityEngine {
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute {
+		public Type m_Type0;
+
+		public RequireComponent(Type requiredComponent) {
+			m_Type0 = requiredComponent;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute {
+	}
+}

@@ -1,0 +1,25 @@
+// Stand-in for Unity's Rect: an axis-aligned rectangle from x, y, width and height.
+namespace UnityEngine {
+	public struct Rect {
+		public float x { get; set; }
+		public float y { get; set; }
+		public float width { get; set; }
+		public float height { get; set; }
+
+		public Rect(float x, float y, float width, float height) {
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+
+		public float xMin { get { return x; } }
+		public float yMin { get { return y; } }
+		public float xMax { get { return x + width; } }
+		public float yMax { get { return y + height; } }
+
+		public bool Contains(Vector2 point) {
+			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+		}
+	}
+}
