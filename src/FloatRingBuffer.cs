@@ -8,8 +8,8 @@ using UnityEngine;
 public class FloatRingBuffer {
   RingBuffer<float> buffer;
   /// <summary>
-  /// Holds the values enqueued minus the values dequeued. For example, enqueuing 2, 4 and 6 gives a
-  /// sum of 12 and an Average of 4.
+  /// The sum of the values held. For example, enqueuing 2, 4 and 6 gives a sum of 12 and an
+  /// Average of 4.
   /// </summary>
   float sum;
 
@@ -47,6 +47,8 @@ public class FloatRingBuffer {
   }
 
   public void Enqueue (float e) {
+    if (buffer.IsFull)
+      Dequeue ();
     sum += e;
     buffer.Enqueue (e);
   }

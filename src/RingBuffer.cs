@@ -49,14 +49,14 @@ public class RingBuffer<T>
 	}
 	
 	/// <summary>
-	/// Once full, each Enqueue overwrites the slot Dequeue reads next without moving end, so the
-	/// oldest values are lost.
+	/// Once full, each Enqueue overwrites the oldest value.
 	/// </summary>
 	public void Enqueue( T e ) 
 	{
 		buffer[start % size] = e;
 		
 		if (count < size) count++;
+		else end++;
 		
 		start++;
 	}

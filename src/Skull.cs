@@ -66,9 +66,9 @@ public class Skull : MonoBehaviour {
 		if (sphereCollider != null) {
 			var c = sphereCollider.transform.TransformPoint(sphereCollider.center);
 			var proj = MathHelper.calculateLinePointMinDistance(origin, direction, c);
-			// dist is the line-to-centre distance, not the distance along the ray.
+			// dist is the distance along the ray to the centre, so a nearer collider hides the skull.
 			if (proj <= sphereCollider.radius) {
-				dist = proj;
+				dist = Vector3.Dot(c - origin, direction.normalized);
 				hitCollider = sphereCollider;
 				return true;
 			}

@@ -94,8 +94,7 @@ public class Stats
 				Debug.Log(string.Format ("save stats {0}", MiniJSON.jsonEncode (hash)));
 				UserPrefs.setValue (UserPrefs.Field.STATS, MiniJSON.jsonEncode (hash));
 
-				// Sends the head count as the headshot total; needs a "head" entry in the map or
-				// this throws.
-				SocialWrapper.commitLeaderboard(SocialWrapper.LEADERBOARD_HEADSHOTS, int.Parse(hash[field_names[0]].ToString()));
+				// Sends the head count as the headshot total.
+				SocialWrapper.commitLeaderboard(SocialWrapper.LEADERBOARD_HEADSHOTS, getHits(Field.HEAD));
 		}
 }

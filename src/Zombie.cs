@@ -808,10 +808,10 @@ public class Zombie : MonoBehaviour
 					return false;
 				}
 				
-				// dist is the distance from the ray line to the sphere centre, not the distance
-				// along the ray, and raycastActive compares it with maxDist.
+				// dist is the distance along the ray to the sphere centre, which raycastActive
+				// compares with the nearest collider's distance.
 				if(calcDist <= sphereCollider.radius) {
-					dist = calcDist;
+					dist = Vector3.Dot(center - origin, direction.normalized);
 					hitCollider = sphereCollider;
 					return true;
 				}
