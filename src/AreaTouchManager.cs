@@ -29,11 +29,6 @@ public class AreaTouchManager : MonoBehaviour {
 		instance = this;
 	}
 
-	void OnDestroy() {
-		if (instance == this)
-			instance = null;
-	}
-
 	public int registerScreenSpaceArea(int layer, Rect rect, Callback<TouchInput.Touch> onBegin) {
 		return registerScreenSpaceArea(layer, rect, onBegin, null, null, null);
 	}

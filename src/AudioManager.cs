@@ -10,7 +10,6 @@ public class AudioManager : MonoBehaviour {
 	public static AudioManager instance;
 
 	public List<AudioClip> clips = new List<AudioClip>();
-	public float musicFadeTime = 1;
 
 	private List<AudioManagerSfx> sfxList = new List<AudioManagerSfx>();
 	private LoopSound music;
@@ -71,7 +70,7 @@ public class AudioManager : MonoBehaviour {
 	public void playMusic(string name) {
 		if (music != null && musicName == name)
 			return;
-		stopMusic(musicFadeTime);
+		stopMusic(1);
 		musicName = name;
 		if (useMusic)
 			startMusic();
@@ -109,7 +108,6 @@ public class AudioManager : MonoBehaviour {
 		source.loop = true;
 		source.volume = 0;
 		music = go.AddComponent<LoopSound>();
-		music.fadeTime = musicFadeTime;
 		source.Play();
 	}
 
@@ -124,7 +122,7 @@ public class AudioManager : MonoBehaviour {
 
 	AudioClip findClip(string pattern) {
 		var regex = new Regex("^(?:" + pattern + ")$");
-		var found = clips.FindAll(c => c != null && regex.IsMatch(c.name));
+		var found = clips.FindAll(c => regex.IsMatch(c.name));
 		if (found.Count == 0) {
 			Debug.LogWarning("no sound matches " + pattern);
 			return null;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The state of the current run, made on first use; the saved stats, achievements and high scores
 /// are loaded from UserPrefs when it is made.
@@ -25,9 +23,6 @@ public class Data {
 	public Achievements achievements = new Achievements();
 	public Highscore highscore = new Highscore();
 
-	/// <summary>
-	/// Starts a new run: score and combo back to zero, saves read again.
-	/// </summary>
 	public static void reset() {
 		_instance = new Data();
 	}

@@ -20,12 +20,6 @@ public class DebugHelperDraw : MonoBehaviour {
 		instance = this;
 	}
 
-	void OnDestroy() {
-		if (instance == this) {
-			instance = null;
-		}
-	}
-
 	void Update() {
 		List<Action> calls = drawCalls;
 		drawCalls = new List<Action>();

@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// getDenoised averages the values lying within maxDeviation of the median, dropping outliers.
-/// </summary>
 public class DenoisedLimitedQueue : LimitedQueue<float> {
 	public float maxDeviation;
 

@@ -45,11 +45,11 @@ public class FiniteStateMachine<S, T> {
 	}
 
 	public void addStateEnterAction(S state, Action action) {
-		addAction(enterActions, state, action);
+		enterActions[state] = action;
 	}
 
 	public void addStateLeaveAction(S state, Action action) {
-		addAction(leaveActions, state, action);
+		leaveActions[state] = action;
 	}
 
 	public void start(S state) {
@@ -70,15 +70,10 @@ public class FiniteStateMachine<S, T> {
 
 	void run(Action work) {
 		busy = true;
-		try {
-			work();
-			while(pendingTriggers.Count > 0)
-				handle(pendingTriggers.Dequeue());
-		} finally {
-			// An exception in an action must not leave the machine deaf to later triggers.
-			busy = false;
-			pendingTriggers.Clear();
-		}
+		work();
+		while(pendingTriggers.Count > 0)
+			handle(pendingTriggers.Dequeue());
+		busy = false;
 	}
 
 	void handle(T trigger) {
@@ -93,12 +88,6 @@ public class FiniteStateMachine<S, T> {
 			t.effect();
 			return;
 		}
-	}
-
-	static void addAction(Dictionary<S, Action> actions, S state, Action action) {
-		Action existing;
-		actions.TryGetValue(state, out existing);
-		actions[state] = existing + action;
 	}
 
 	static void runAction(Dictionary<S, Action> actions, S state) {

@@ -20,9 +20,6 @@ public static class GameObjectHelper {
     return createWithComponent<T> (name, false);
   }
 
-  /// <summary>
-  /// The first T on the object or below it, depth first; inactive children are searched too.
-  /// </summary>
   public static T findComponentDeep<T> (this GameObject go) where T : Component {
     var c = go.GetComponent<T> ();
     if (c != null)
@@ -43,9 +40,6 @@ public static class GameObjectHelper {
         yield return c;
   }
 
-  /// <summary>
-  /// The first object of that name below go (go itself not included), depth first, or null.
-  /// </summary>
   public static GameObject findChildByNameDeep (this GameObject go, string name) {
     foreach (var child in go.enumChilds ()) {
       if (child.name == name)
@@ -64,27 +58,18 @@ public static class GameObjectHelper {
     return c;
   }
 
-  /// <summary>
-  /// The direct children in transform order, inactive ones included.
-  /// </summary>
   public static IEnumerable<GameObject> enumChilds (this GameObject go) {
     var t = go.transform;
     for (int i = 0; i < t.childCount; i++)
       yield return t.GetChild (i).gameObject;
   }
 
-  /// <summary>
-  /// Calls visit on go and then on every object below it.
-  /// </summary>
   public static void visitGameObjectsDeep (this GameObject go, System.Action<GameObject> visit) {
     visit (go);
     foreach (var child in go.enumChilds ())
       child.visitGameObjectsDeep (visit);
   }
 
-  /// <summary>
-  /// The first T on the object or on one of its parents, or null.
-  /// </summary>
   public static T findComponentUpwards<T> (this GameObject go) where T : Component {
     for (var t = go.transform; t != null; t = t.parent) {
       var c = t.GetComponent<T> ();
@@ -94,11 +79,8 @@ public static class GameObjectHelper {
     return null;
   }
 
-  /// <summary>
-  /// Destroys every child (at the end of the frame, as Destroy does).
-  /// </summary>
   public static void removeAllChildren (this GameObject go) {
-    foreach (var child in new List<GameObject> (go.enumChilds ()))
+    foreach (var child in go.enumChilds ())
       UnityEngine.Object.Destroy (child);
   }
 }

@@ -9,8 +9,7 @@ public static class MathHelper {
 		float t = (x - a) / (b - a);
 		if(t <= 0)
 			return c;
-		// NaN: a zero-length source range counts as reached.
-		if(t >= 1 || float.IsNaN(t))
+		if(t >= 1)
 			return d;
 		return c + (d - c) * t;
 	}

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Named events: every listener added under a name is called by each Broadcast of that name.
-/// </summary>
 public static class Messenger {
 	private static Dictionary<string, List<Delegate>> listeners = new Dictionary<string, List<Delegate>>();
 

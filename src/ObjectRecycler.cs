@@ -25,16 +25,12 @@ public class ObjectRecycler : MonoBehaviour {
 	/// </summary>
 	public GameObject getObject(string tag, System.Func<GameObject> factory) {
 		List<GameObject> pool;
-		if (pools.TryGetValue(tag, out pool)) {
-			while (pool.Count > 0) {
-				var go = pool[pool.Count - 1];
-				pool.RemoveAt(pool.Count - 1);
-				if (go == null)
-					continue;
-				go.SetActive(true);
-				StartCoroutine(coRestart(go));
-				return go;
-			}
+		if (pools.TryGetValue(tag, out pool) && pool.Count > 0) {
+			var go = pool[pool.Count - 1];
+			pool.RemoveAt(pool.Count - 1);
+			go.SetActive(true);
+			StartCoroutine(coRestart(go));
+			return go;
 		}
 		return factory();
 	}
@@ -49,7 +45,6 @@ public class ObjectRecycler : MonoBehaviour {
 
 	private IEnumerator coRestart(GameObject go) {
 		yield return null;
-		if (go != null && go.activeSelf)
-			go.SendMessage("Restart", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("Restart", SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -25,17 +25,10 @@ public class Path {
 		return points[points.Count - 1];
 	}
 
-	/// <summary>
-	/// l is clamped to 0..length.
-	/// </summary>
 	public Vector3 getPointAtLength(float l) {
-		if(points.Count == 1)
-			return points[0];
 		l = Mathf.Clamp(l, 0, length);
 		int i = segmentAtLength(l);
 		float segmentLength = lengths[i + 1] - lengths[i];
-		if(segmentLength <= 0)
-			return points[i + 1];
 		return Vector3.Lerp(points[i], points[i + 1], (l - lengths[i]) / segmentLength);
 	}
 
@@ -43,9 +36,7 @@ public class Path {
 	/// The unit direction of the segment at l; at a node, the segment leaving it.
 	/// </summary>
 	public Vector3 getDirectionAtLength(float l) {
-		if(points.Count == 1)
-			return Vector3.zero;
-		int i = segmentAtLength(Mathf.Clamp(l, 0, length));
+		int i = segmentAtLength(l);
 		return (points[i + 1] - points[i]).normalized;
 	}
 
@@ -55,8 +46,6 @@ public class Path {
 		for(int i = 0; i + 1 < points.Count; i++) {
 			Vector3 segment = points[i + 1] - points[i];
 			float segmentLength = lengths[i + 1] - lengths[i];
-			if(segmentLength <= 0)
-				continue;
 			float t = Mathf.Clamp01(Vector3.Dot(position - points[i], segment) / (segmentLength * segmentLength));
 			float sqDistance = (position - (points[i] + segment * t)).sqrMagnitude;
 			if(sqDistance < bestSqDistance) {

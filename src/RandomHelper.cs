@@ -3,9 +3,6 @@ using System.Collections.Generic;
 public static class RandomHelper {
 	public static System.Random instance = new System.Random();
 
-	/// <summary>
-	/// A float from min up to max.
-	/// </summary>
 	public static float next(float min, float max) {
 		return min + (float)instance.NextDouble() * (max - min);
 	}

@@ -9,9 +9,8 @@ public static class TriTriIntersection {
 	private const float EPSILON = 0.000001f;
 
 	/// <summary>
-	/// Returns 1 when the triangles V and U intersect, else 0. When they cross, isectpt1 and
-	/// isectpt2 get the ends of the intersection segment. When they lie in one plane, coplanar is
-	/// set to 1, the points stay untouched and the result tells whether they overlap in that plane.
+	/// Returns 1 when the triangles V and U cross, isectpt1 and isectpt2 then getting the ends of
+	/// the intersection segment, else 0. Triangles in one plane give 0, with coplanar set to 1.
 	/// </summary>
 	public static int tri_tri_intersect_with_isectline(float[] V0, float[] V1, float[] V2, float[] U0, float[] U1, float[] U2,
 		ref int coplanar, ref float[] isectpt1, ref float[] isectpt2) {
@@ -44,7 +43,7 @@ public static class TriTriIntersection {
 		float[] vStart, vEnd, uStart, uEnd;
 		if (!computeInterval(V0, V1, V2, dv0, dv1, dv2, axis, out vStart, out vEnd)) {
 			coplanar = 1;
-			return coplanarTriTri(N1, V0, V1, V2, U0, U1, U2) ? 1 : 0;
+			return 0;
 		}
 		computeInterval(U0, U1, U2, du0, du1, du2, axis, out uStart, out uEnd);
 
@@ -102,52 +101,6 @@ public static class TriTriIntersection {
 			p[i] = from[i] + (to[i] - from[i]) * s;
 		}
 		return p;
-	}
-
-	/// <summary>
-	/// Triangles in one plane, with normal N, overlap when an edge of one crosses an edge of the
-	/// other or one lies inside the other; tested in the axis plane where they show largest.
-	/// </summary>
-	private static bool coplanarTriTri(float[] N, float[] V0, float[] V1, float[] V2, float[] U0, float[] U1, float[] U2) {
-		int drop = largestAxis(N);
-		int i0 = drop == 0 ? 1 : 0;
-		int i1 = drop == 2 ? 1 : 2;
-		float[][] v = { project(V0, i0, i1), project(V1, i0, i1), project(V2, i0, i1) };
-		float[][] u = { project(U0, i0, i1), project(U1, i0, i1), project(U2, i0, i1) };
-		for (int i = 0; i < 3; i++) {
-			for (int j = 0; j < 3; j++) {
-				if (segmentsIntersect(v[i], v[(i + 1) % 3], u[j], u[(j + 1) % 3])) {
-					return true;
-				}
-			}
-		}
-		return pointInTriangle(v[0], u) || pointInTriangle(u[0], v);
-	}
-
-	private static float[] project(float[] p, int i0, int i1) {
-		return new float[] { p[i0], p[i1] };
-	}
-
-	private static float orient(float[] a, float[] b, float[] c) {
-		return (b[0] - a[0]) * (c[1] - a[1]) - (b[1] - a[1]) * (c[0] - a[0]);
-	}
-
-	private static bool segmentsIntersect(float[] a, float[] b, float[] c, float[] d) {
-		float o1 = orient(a, b, c);
-		float o2 = orient(a, b, d);
-		if (o1 == 0f && o2 == 0f) {
-			// on one line: they meet when they overlap on both axes
-			return Math.Min(a[0], b[0]) <= Math.Max(c[0], d[0]) && Math.Min(c[0], d[0]) <= Math.Max(a[0], b[0])
-				&& Math.Min(a[1], b[1]) <= Math.Max(c[1], d[1]) && Math.Min(c[1], d[1]) <= Math.Max(a[1], b[1]);
-		}
-		return o1 * o2 <= 0f && orient(c, d, a) * orient(c, d, b) <= 0f;
-	}
-
-	private static bool pointInTriangle(float[] p, float[][] t) {
-		float a = orient(t[0], t[1], p);
-		float b = orient(t[1], t[2], p);
-		float c = orient(t[2], t[0], p);
-		return (a >= 0f && b >= 0f && c >= 0f) || (a <= 0f && b <= 0f && c <= 0f);
 	}
 
 	private static int largestAxis(float[] d) {

@@ -9,10 +9,6 @@ public class VisualPath : MonoBehaviour {
 
 	public int nodeCount { get { return nodes.Count; } }
 
-	void OnDrawGizmos() {
-		DrawPath(nodes.ToArray(), Color.yellow);
-	}
-
 	public static void DrawPath(Vector3[] points, Color color) {
 		Gizmos.color = color;
 		for(int i = 0; i + 1 < points.Length; i++)

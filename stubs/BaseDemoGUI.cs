@@ -5,9 +5,9 @@ public class BaseDemoGUI : MonoBehaviour {
 	protected AbstractTween _tween;
 
 	protected void OnGUI() {
-		if (GUI.Button(new Rect(10, 10, 100, 30), "play") && _tween != null)
+		if (GUI.Button(new Rect(10, 10, 100, 30), "play"))
 			_tween.play();
-		if (GUI.Button(new Rect(10, 50, 100, 30), "pause") && _tween != null)
+		if (GUI.Button(new Rect(10, 50, 100, 30), "pause"))
 			_tween.pause();
 	}
 }

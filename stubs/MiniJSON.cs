@@ -1,5 +1,4 @@
-// Small replacement for the MiniJSON library: objects as Hashtable, arrays as ArrayList, numbers as double; parsing by System.Text.Json.
-using System;
+// Small replacement for the MiniJSON library: objects as Hashtable, arrays as ArrayList, other values as strings; parsing by System.Text.Json.
 using System.Collections;
 using System.IO;
 using System.Text;
@@ -14,24 +13,13 @@ public class MiniJSON {
 		}
 	}
 
-	// invalid text gives null
 	public static object jsonDecode(string json) {
-		try {
-			using (var document = JsonDocument.Parse(json))
-				return read(document.RootElement);
-		} catch (JsonException) {
-			return null;
-		}
+		using (var document = JsonDocument.Parse(json))
+			return read(document.RootElement);
 	}
 
 	static void write(Utf8JsonWriter writer, object value) {
-		if (value == null) {
-			writer.WriteNullValue();
-		} else if (value is string) {
-			writer.WriteStringValue((string)value);
-		} else if (value is bool) {
-			writer.WriteBooleanValue((bool)value);
-		} else if (value is IDictionary) {
+		if (value is IDictionary) {
 			writer.WriteStartObject();
 			foreach (DictionaryEntry entry in (IDictionary)value) {
 				writer.WritePropertyName(entry.Key.ToString());
@@ -43,8 +31,6 @@ public class MiniJSON {
 			foreach (var item in (IList)value)
 				write(writer, item);
 			writer.WriteEndArray();
-		} else if (value is int || value is long || value is float || value is double || value is decimal) {
-			writer.WriteNumberValue(Convert.ToDouble(value));
 		} else {
 			writer.WriteStringValue(value.ToString());
 		}
@@ -62,16 +48,8 @@ public class MiniJSON {
 				foreach (var item in element.EnumerateArray())
 					list.Add(read(item));
 				return list;
-			case JsonValueKind.String:
-				return element.GetString();
-			case JsonValueKind.Number:
-				return element.GetDouble();
-			case JsonValueKind.True:
-				return true;
-			case JsonValueKind.False:
-				return false;
 			default:
-				return null;
+				return element.ToString();
 		}
 	}
 }

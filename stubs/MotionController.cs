@@ -13,7 +13,7 @@ namespace XpMCT {
 			Debug.Log("MC_Ralrerio: looking for a controller, none found");
 		}
 
-		// stand-in: raises the event of that name as the device would ("controllerConnectedEvent", ..., "userCommandEndEvent" with its command)
+		// stand-in: raises the named event as the device would
 		public static void raiseEvent(string eventName, string command = null) {
 			switch (eventName) {
 				case "controllerConnectedEvent":
@@ -28,8 +28,6 @@ namespace XpMCT {
 				case "userCommandEndEvent":
 					if (userCommandEndEvent != null) userCommandEndEvent(command);
 					break;
-				default:
-					throw new ArgumentException("no such event: " + eventName);
 			}
 		}
 	}

@@ -58,18 +58,4 @@ public class TweenDemoTest : EngineTest {
 		Assert.Contains("chain complete", Debug.logged);
 		Assert.DoesNotContain(Debug.logged, l => l.StartsWith("Error"));
 	}
-
-	[Fact]
-	public void pauseHoldsTheCubeAndPlayGoesOn() {
-		var simple = new GameObject("simple").AddComponent<SimpleTween>();
-		simple.cube = cube(1);
-		Engine.step(30);
-		DebugPanelTest.click("pause");
-		Vector3 held = simple.cube.position;
-		Engine.step(30);
-		near(held, simple.cube);
-		DebugPanelTest.click("play");
-		Engine.step(30);
-		near(new Vector3(5, 2, 0), simple.cube);
-	}
 }

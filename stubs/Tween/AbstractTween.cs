@@ -8,12 +8,9 @@ public abstract class AbstractTween {
 	Action<AbstractTween> onCompleteHandler;
 	float elapsed;
 	bool playing;
-	bool destroyed;
 	internal bool started;
 
 	public void play() {
-		if (destroyed)
-			return;
 		playing = true;
 		Go.add(this);
 	}
@@ -23,7 +20,6 @@ public abstract class AbstractTween {
 	}
 
 	public void destroy() {
-		destroyed = true;
 		playing = false;
 		Go.remove(this);
 	}
@@ -41,7 +37,7 @@ public abstract class AbstractTween {
 	}
 
 	internal bool isComplete {
-		get { return destroyed || elapsed >= totalDuration; }
+		get { return elapsed >= totalDuration; }
 	}
 
 	internal void advance(float deltaTime) {
@@ -50,8 +46,6 @@ public abstract class AbstractTween {
 
 	// time runs over all iterations; each iteration applies 0..duration, backwards on the odd ones of PingPong and Yoyo
 	internal void seek(float time) {
-		if (destroyed)
-			return;
 		float total = totalDuration;
 		time = Math.Max(0, Math.Min(time, total));
 		if (started && time == elapsed)
@@ -70,8 +64,6 @@ public abstract class AbstractTween {
 	}
 
 	int iterationAt(float time) {
-		if (duration <= 0)
-			return 0;
 		int i = (int)(time / duration);
 		return iterations < 0 ? i : Math.Min(i, iterations - 1);
 	}

@@ -7,7 +7,6 @@ public abstract class AbstractTweenCollection : AbstractTween {
 	float lastTime;
 
 	internal void add(float startTime, AbstractTween tween) {
-		Go.remove(tween);
 		items.Add(new KeyValuePair<float, AbstractTween>(startTime, tween));
 		duration = Math.Max(duration, startTime + tween.totalDuration);
 	}

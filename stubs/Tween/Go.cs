@@ -29,8 +29,7 @@ public class Go : MonoBehaviour {
 	}
 
 	internal static void remove(AbstractTween tween) {
-		if (instance != null)
-			instance.tweens.Remove(tween);
+		instance.tweens.Remove(tween);
 	}
 
 	void Update() {

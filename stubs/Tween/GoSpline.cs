@@ -13,8 +13,6 @@ public class GoSpline {
 	public GoSpline(string name) {
 		var file = System.IO.Path.Combine(AppContext.BaseDirectory, "data", name);
 		foreach (var line in File.ReadAllLines(file)) {
-			if (line.Trim().Length == 0)
-				continue;
 			var xyz = line.Split(',');
 			points.Add(new Vector3(parse(xyz[0]), parse(xyz[1]), parse(xyz[2])));
 		}
@@ -27,16 +25,16 @@ public class GoSpline {
 	}
 
 	static float parse(string s) {
-		return float.Parse(s.Trim(), CultureInfo.InvariantCulture);
+		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
 	internal Vector3 getPointOnPath(float t) {
 		float total = lengths[lengths.Count - 1];
-		float at = Mathf.Clamp01(t) * total;
+		float at = t * total;
 		for (int i = 1; i < points.Count; i++) {
 			if (at <= lengths[i]) {
 				float segment = lengths[i] - lengths[i - 1];
-				return Vector3.Lerp(points[i - 1], points[i], segment > 0 ? (at - lengths[i - 1]) / segment : 1);
+				return Vector3.Lerp(points[i - 1], points[i], (at - lengths[i - 1]) / segment);
 			}
 		}
 		return points[points.Count - 1];

@@ -14,19 +14,18 @@ public class Tween : AbstractTween {
 		iterations = config.iterations;
 		loopType = config.loopType;
 		easeType = config.easeType;
-		properties = new List<Func<object, Action<float>>>(config.properties);
+		properties = config.properties;
 		setOnCompleteHandler(config.onCompleteHandler);
 	}
 
 	internal override void apply(float time) {
-		var unityObject = target as UnityEngine.Object;
-		if (!ReferenceEquals(unityObject, null) && unityObject == null) {
+		if ((UnityEngine.Object)target == null) {
 			destroy();
 			return;
 		}
 		if (setters == null)
 			setters = properties.ConvertAll(property => property(target));
-		float f = duration > 0 ? time / duration : 1;
+		float f = time / duration;
 		if (easeType == EaseType.EaseInOutQuart)
 			f = f < 0.5f ? 8 * f * f * f * f : 1 - 8 * (1 - f) * (1 - f) * (1 - f) * (1 - f);
 		foreach (var setter in setters)

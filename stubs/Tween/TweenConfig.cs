@@ -72,17 +72,17 @@ public class TweenConfig {
 		return this;
 	}
 
-	// lookTarget is taken as the demo passes it but not used: CurrentDirection turns the target the way it travels
+	// as the demo calls it: relative, CurrentDirection turning the target the way it travels; lookTarget is not used
 	public TweenConfig positionPath(GoSpline path, bool isRelative, LookAtType lookAtType, Transform lookTarget) {
 		properties.Add(target => {
 			var transform = (Transform)target;
-			var offset = isRelative ? transform.position - path.getPointOnPath(0) : Vector3.zero;
+			var offset = transform.position - path.getPointOnPath(0);
 			var last = transform.position;
 			return f => {
 				var p = path.getPointOnPath(f) + offset;
 				transform.position = p;
 				var direction = p - last;
-				if (lookAtType == LookAtType.CurrentDirection && direction.sqrMagnitude > 1e-8f)
+				if (direction.sqrMagnitude > 1e-8f)
 					transform.LookAt(p + direction);
 				last = p;
 			};

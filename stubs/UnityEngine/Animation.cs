@@ -6,9 +6,6 @@ namespace UnityEngine {
 
 	public class AnimationClip : Object {
 		public float length { get; private set; }
-		public WrapMode wrapMode { get; set; }
-
-		public AnimationClip() { }
 
 		// stand-in: a clip of a name and length, as an imported one would be
 		public AnimationClip(string name, float length) {
@@ -38,18 +35,11 @@ namespace UnityEngine {
 		}
 
 		public float speed {
-			get { return _speed; }
 			set { sync(); _speed = value; }
-		}
-
-		public float time {
-			get { sync(); return _time; }
-			set { sync(); _time = value; }
 		}
 
 		public bool enabled {
 			get { sync(); return _enabled; }
-			set { sync(); _enabled = value; }
 		}
 
 		void sync() {
@@ -112,15 +102,7 @@ namespace UnityEngine {
 		}
 
 		public void AddClip(AnimationClip clip, string newName) {
-			AnimationState s = this[newName];
-			if (s == null) {
-				s = new AnimationState();
-				s.animation = this;
-				s.name = newName;
-				states.Add(s);
-			}
-			s.clip = clip;
-			s.wrapMode = clip.wrapMode;
+			states.Add(new AnimationState { animation = this, clip = clip, name = newName });
 		}
 
 		public bool isPlaying {
@@ -140,7 +122,6 @@ namespace UnityEngine {
 			return Play(clip.name);
 		}
 
-		// Stops the other states of the same layer.
 		public bool Play(string animation) {
 			AnimationState target = find(animation);
 			if (target == null)
@@ -152,20 +133,15 @@ namespace UnityEngine {
 			return true;
 		}
 
-		// The other states of the same layer play on for fadeLength seconds, then stop.
-		public void CrossFade(string animation, float fadeLength = 0.3f) {
+		// The other states of the same layer play on for Unity's default fade length, then stop.
+		public void CrossFade(string animation) {
 			AnimationState target = find(animation);
 			if (target == null)
 				return;
 			foreach (AnimationState s in states)
 				if (s != target && s.layer == target.layer)
-					s.fadeOut(fadeLength);
+					s.fadeOut(0.3f);
 			target.start();
-		}
-
-		public void Stop() {
-			foreach (AnimationState s in states)
-				s.stop();
 		}
 
 		AnimationState find(string name) {

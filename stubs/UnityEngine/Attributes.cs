@@ -2,7 +2,6 @@
 using System;
 
 namespace UnityEngine {
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute {
 		public Type m_Type0;
 
@@ -11,7 +10,6 @@ namespace UnityEngine {
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute {
 	}
 }

@@ -36,12 +36,11 @@ namespace UnityEngine {
 		}
 
 		// As Unity: a new object plays the clip and is destroyed once the clip has run in real time.
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) {
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) {
 			GameObject go = new GameObject("One shot audio");
 			go.transform.position = position;
 			AudioSource source = go.AddComponent<AudioSource>();
 			source.clip = clip;
-			source.volume = volume;
 			source.Play();
 			Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
 		}

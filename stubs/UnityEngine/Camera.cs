@@ -3,13 +3,10 @@ using System;
 
 namespace UnityEngine {
 	public class Camera : Behaviour {
-		public float fieldOfView = 60f;
+		const float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 
-		public float near {
-			get { return nearClipPlane; }
-			set { nearClipPlane = value; }
-		}
+		public float near { get { return nearClipPlane; } }
 
 		public static Camera main {
 			get {

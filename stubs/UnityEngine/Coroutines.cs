@@ -2,10 +2,7 @@
 using System.Collections;
 
 namespace UnityEngine {
-	public class YieldInstruction {
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 
 		public WaitForSeconds(float seconds) {
@@ -13,7 +10,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string methodName;
@@ -26,7 +23,7 @@ namespace UnityEngine {
 		internal Coroutine() { }
 	}
 
-	public class AsyncOperation : YieldInstruction {
+	public class AsyncOperation {
 		internal int level = -1;
 
 		public bool isDone { get; internal set; }

@@ -9,8 +9,8 @@ namespace UnityEngine {
 
 		public static void Log(object message, Object context = null) { write(text(message)); }
 		public static void LogWarning(object message, Object context = null) { write("Warning: " + text(message)); }
-		public static void LogError(object message, Object context = null) { write("Error: " + text(message)); }
-		public static void LogException(Exception exception, Object context = null) { write("Error: " + exception); }
+		public static void LogError(object message) { write("Error: " + text(message)); }
+		public static void LogException(Exception exception) { write("Error: " + exception); }
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public static class Engine {
-		// stand-in: the fixed length of a frame in unscaled seconds.
-		public static float frameTime = 1f / 30f;
+		const float frameTime = 1f / 30f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -110,7 +109,6 @@ namespace UnityEngine {
 			pendingLevel = -1;
 			pendingOperation = null;
 			loadedLevel = 0;
-			frameTime = 1f / 30f;
 			Time.reset();
 			Application.reset();
 			EngineHooks.reset();
@@ -129,7 +127,6 @@ namespace UnityEngine {
 
 		// stand-in: makes an object a prefab asset: outside the scene, no callbacks, not found; its copies are scene objects.
 		public static void makeAsset(GameObject gameObject) {
-			if (gameObject.transform.parentRaw != null) gameObject.transform.parent = null;
 			gameObject.asset = true;
 			var tree = new List<GameObject>();
 			gameObject.collectTree(tree);
@@ -145,7 +142,7 @@ namespace UnityEngine {
 
 		// stand-in: what Resources.Load(path) gives; a GameObject becomes an asset.
 		public static void registerResource(string path, Object obj) {
-			if (obj is GameObject g && !g.asset) makeAsset(g);
+			if (obj is GameObject g) makeAsset(g);
 			resources[path] = obj;
 		}
 
@@ -182,11 +179,8 @@ namespace UnityEngine {
 					g.destroyed = true;
 					foreach (Component c in g.components) c.destroyed = true;
 				}
-			} else if (obj is Component component) {
-				if (component is Transform) {
-					Debug.LogError("Can't destroy Transform component of '" + component.name + "'. Destroy the game object instead.");
-					return;
-				}
+			} else {
+				var component = (Component)obj;
 				if (component is MonoBehaviour b && component.gameObject.inScene) {
 					if (b.live) {
 						b.live = false;
@@ -196,8 +190,6 @@ namespace UnityEngine {
 				}
 				component.gameObject.components.Remove(component);
 				component.destroyed = true;
-			} else {
-				obj.destroyed = true;
 			}
 		}
 
@@ -224,11 +216,7 @@ namespace UnityEngine {
 				if (!g.destroyed && g.transform.parentRaw == null && !g.keepOnLoad && !g.asset) destroyNow(g);
 			}
 			loadedLevel = index;
-			try {
-				if (sceneBuilds[index] != null) sceneBuilds[index]();
-			} catch (Exception e) {
-				logException(e);
-			}
+			sceneBuilds[index]();
 			foreach (MonoBehaviour b in behaviours.ToArray()) {
 				if (!b.destroyed && b.gameObject.inScene && b.gameObject.activeInHierarchy) b.call(MonoBehaviour.ON_LEVEL_WAS_LOADED, index);
 			}
@@ -338,7 +326,7 @@ namespace UnityEngine {
 					continue;
 				}
 				if (inv.due > Time.now + EPSILON) continue;
-				if (inv.repeat) inv.due += Math.Max(inv.rate, 0.0001);
+				if (inv.repeat) inv.due += inv.rate;
 				else invokes.Remove(inv);
 				inv.owner.invokeNow(inv.method);
 			}

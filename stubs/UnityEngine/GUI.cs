@@ -8,10 +8,8 @@ namespace UnityEngine {
 		// stand-in: one GUI call of a frame
 		public class Drawn {
 			public string kind;
-			public Rect rect;
 			public Rect screenRect;
 			public string text;
-			public Texture texture;
 		}
 
 		// stand-in: what GUI drew during the current frame, so after a frame has run, all it drew;
@@ -23,11 +21,11 @@ namespace UnityEngine {
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		public static void Label(Rect position, string text) {
-			record("Label", position, text, null);
+			record("Label", position, text);
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style) {
-			record("Label", position, text, null);
+			record("Label", position, text);
 		}
 
 		public static void DrawTexture(Rect position, Texture image) {
@@ -35,12 +33,12 @@ namespace UnityEngine {
 				Debug.LogWarning("null texture passed to GUI.DrawTexture");
 				return;
 			}
-			record("DrawTexture", position, null, image);
+			record("DrawTexture", position, null);
 		}
 
 		// True when the left mouse button went down this frame inside the rect; the first such button takes the click.
 		public static bool Button(Rect position, string text) {
-			record("Button", position, text, null);
+			record("Button", position, text);
 			if (clickUsed || !Input.GetMouseButtonDown(0))
 				return false;
 			Vector3 mouse = Input.mousePosition;
@@ -49,11 +47,11 @@ namespace UnityEngine {
 			return clickUsed;
 		}
 
-		static void record(string kind, Rect rect, string text, Texture texture) {
+		static void record(string kind, Rect rect, string text) {
 			Vector3 a = matrix.MultiplyPoint3x4(new Vector3(rect.xMin, rect.yMin, 0f));
 			Vector3 b = matrix.MultiplyPoint3x4(new Vector3(rect.xMax, rect.yMax, 0f));
 			Rect screen = new Rect(System.Math.Min(a.x, b.x), System.Math.Min(a.y, b.y), System.Math.Abs(b.x - a.x), System.Math.Abs(b.y - a.y));
-			drawn.Add(new Drawn { kind = kind, rect = rect, screenRect = screen, text = text, texture = texture });
+			drawn.Add(new Drawn { kind = kind, screenRect = screen, text = text });
 		}
 
 		internal static void beginFrame() {

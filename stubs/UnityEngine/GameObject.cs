@@ -36,7 +36,6 @@ namespace UnityEngine {
 			}
 		}
 
-		// In the running scene: not destroyed and not part of an asset (prefab).
 		internal bool inScene { get { return !destroyed && !_transform.rootRaw.gameObject.asset; } }
 
 		public void SetActive(bool value) {
@@ -72,10 +71,10 @@ namespace UnityEngine {
 		}
 
 		public Component AddComponent(Type componentType) {
-			// Collider and Renderer are abstract to Unity: they can't be added, one of their kinds must be.
+			// An abstract kind (Collider) can't be added: one of its kinds must be.
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
 				Type t = r.m_Type0;
-				if (t != null && !t.IsAbstract && t != typeof(Collider) && t != typeof(Renderer) && GetComponent(t) == null) AddComponent(t);
+				if (!t.IsAbstract && GetComponent(t) == null) AddComponent(t);
 			}
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			attach(c);

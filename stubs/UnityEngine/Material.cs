@@ -3,11 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Shader : Object {
-		public static Shader Find(string name) {
-			Shader s = new Shader();
-			s.name = name;
-			return s;
-		}
+		public static Shader Find(string name) { return new Shader(); }
 	}
 
 	public class Material : Object {
@@ -49,20 +45,9 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Texture : Object {
-		public virtual int width { get { return 0; } }
-		public virtual int height { get { return 0; } }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture {
-		int _width, _height;
-
-		public Texture2D(int width, int height) {
-			_width = width;
-			_height = height;
-		}
-
-		public override int width { get { return _width; } }
-		public override int height { get { return _height; } }
+		public Texture2D(int width, int height) { }
 	}
 }

@@ -1,10 +1,9 @@
-// Stand-in for Unity's Mesh: vertex, uv, normal and triangle arrays (handed out as copies), bounds and normals computed.
+// Stand-in for Unity's Mesh: vertex, uv and triangle arrays (handed out as copies) and bounds; nothing reads normals, so none are kept.
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Mesh : Object {
 		Vector3[] _vertices = new Vector3[0];
-		Vector3[] _normals = new Vector3[0];
 		Vector2[] _uv = new Vector2[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
@@ -13,11 +12,6 @@ namespace UnityEngine {
 		public Vector3[] vertices {
 			get { return (Vector3[])_vertices.Clone(); }
 			set { _vertices = (Vector3[])value.Clone(); }
-		}
-
-		public Vector3[] normals {
-			get { return (Vector3[])_normals.Clone(); }
-			set { _normals = (Vector3[])value.Clone(); }
 		}
 
 		public Vector2[] uv {
@@ -34,12 +28,6 @@ namespace UnityEngine {
 				return all.ToArray();
 			}
 			set {
-				foreach (int i in value) {
-					if (i < 0 || i >= _vertices.Length) {
-						Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices.");
-						return;
-					}
-				}
 				subMeshes = new List<int[]> { (int[])value.Clone() };
 				RecalculateBounds();
 			}
@@ -48,8 +36,6 @@ namespace UnityEngine {
 		public int subMeshCount {
 			get { return subMeshes.Count; }
 			set {
-				while (subMeshes.Count > value)
-					subMeshes.RemoveAt(subMeshes.Count - 1);
 				while (subMeshes.Count < value)
 					subMeshes.Add(new int[0]);
 			}
@@ -57,7 +43,6 @@ namespace UnityEngine {
 
 		public void Clear() {
 			_vertices = new Vector3[0];
-			_normals = new Vector3[0];
 			_uv = new Vector2[0];
 			for (int i = 0; i < subMeshes.Count; i++)
 				subMeshes[i] = new int[0];
@@ -71,20 +56,6 @@ namespace UnityEngine {
 			bounds = b;
 		}
 
-		// Each vertex gets the normalized sum of its triangles' area-weighted face normals.
-		public void RecalculateNormals() {
-			Vector3[] n = new Vector3[_vertices.Length];
-			foreach (int[] t in subMeshes) {
-				for (int i = 0; i + 2 < t.Length; i += 3) {
-					Vector3 face = Vector3.Cross(_vertices[t[i + 1]] - _vertices[t[i]], _vertices[t[i + 2]] - _vertices[t[i]]);
-					n[t[i]] += face;
-					n[t[i + 1]] += face;
-					n[t[i + 2]] += face;
-				}
-			}
-			for (int i = 0; i < n.Length; i++)
-				n[i] = n[i].normalized;
-			_normals = n;
-		}
+		public void RecalculateNormals() { }
 	}
 }

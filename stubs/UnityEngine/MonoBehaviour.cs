@@ -36,7 +36,7 @@ namespace UnityEngine {
 			var key = (type, name);
 			if (!methodCache.TryGetValue(key, out List<MethodInfo> list)) {
 				list = new List<MethodInfo>();
-				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+				for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType) {
 					foreach (MethodInfo m in t.GetMethods(ALL)) {
 						if (m.Name == name && m.GetParameters().Length <= 1 && !list.Exists(x => x.GetBaseDefinition() == m.GetBaseDefinition())) list.Add(m);
 					}
@@ -99,16 +99,9 @@ namespace UnityEngine {
 			return Engine.startCoroutine(this, routine, null);
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
 		public Coroutine StartCoroutine(string methodName, object value) {
 			MethodInfo m = methods(GetType(), methodName).Find(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType));
-			if (m == null) {
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			var routine = invoke(m, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
-			return routine == null ? null : Engine.startCoroutine(this, routine, methodName);
+			return Engine.startCoroutine(this, (IEnumerator)invoke(m, new[] { value }), methodName);
 		}
 
 		public void StopCoroutine(string methodName) { Engine.stopCoroutines(this, methodName); }
@@ -124,9 +117,7 @@ namespace UnityEngine {
 		}
 
 		internal void invokeNow(string methodName) {
-			MethodInfo m = methods(GetType(), methodName).Find(x => x.GetParameters().Length == 0);
-			if (m == null) Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
-			else invoke(m, null);
+			invoke(methods(GetType(), methodName).Find(x => x.GetParameters().Length == 0), null);
 		}
 	}
 }

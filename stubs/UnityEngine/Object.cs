@@ -44,8 +44,7 @@ namespace UnityEngine {
 		public static void DestroyImmediate(Object obj) { Engine.destroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target) {
-			GameObject g = target is Component c ? c.gameObject : target as GameObject;
-			if ((object)g != null) g.keepOnLoad = true;
+			(target as GameObject ?? ((Component)target).gameObject).keepOnLoad = true;
 		}
 
 		public static Object FindObjectOfType(Type type) {
@@ -57,10 +56,6 @@ namespace UnityEngine {
 			var result = new List<Object>();
 			foreach (GameObject g in Engine.objects) {
 				if (g.destroyed || !g.inScene || !g.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(g)) {
-					result.Add(g);
-					continue;
-				}
 				foreach (Component c in g.components) {
 					if (type.IsInstanceOfType(c)) result.Add(c);
 				}
@@ -78,11 +73,7 @@ namespace UnityEngine {
 
 		static Object instantiate(Object original, bool place, Vector3 position, Quaternion rotation) {
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject;
-			if ((object)source == null) {
-				if (!(original is Component)) throw new NotSupportedException("Instantiate copies GameObjects and Components only");
-				source = ((Component)original).gameObject;
-			}
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<Component>();
 			GameObject copy = cloneTree(source, map, pairs);
@@ -126,7 +117,7 @@ namespace UnityEngine {
 			bool script = from is MonoBehaviour;
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (script && (f.IsDefined(typeof(NonSerializedAttribute), false) || !serializable(f.FieldType))) continue;
+					if (script && !serializable(f.FieldType)) continue;
 					f.SetValue(to, copyValue(f.GetValue(from), map));
 				}
 			}
@@ -136,8 +127,7 @@ namespace UnityEngine {
 			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return serializable(t.GetGenericArguments()[0]);
-			if (!t.IsClass || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t) || (t.Namespace ?? "").StartsWith("System")) return false;
-			return t.Namespace == "UnityEngine" || t.IsDefined(typeof(SerializableAttribute), false);
+			return t.Namespace == "UnityEngine";
 		}
 
 		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -146,7 +136,7 @@ namespace UnityEngine {
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
 			Type t = v.GetType();
-			if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate || v is Type) return v;
+			if (t.IsPrimitive || t.IsEnum || v is string) return v;
 			if (t.IsValueType) {
 				copyFieldsOf(t, v, v, map);
 				return v;
@@ -155,22 +145,15 @@ namespace UnityEngine {
 			if (v is Array a) {
 				var n = (Array)a.Clone();
 				map[v] = n;
-				if (a.Rank == 1) for (int i = 0; i < a.Length; i++) n.SetValue(copyValue(a.GetValue(i), map), i);
+				for (int i = 0; i < a.Length; i++) n.SetValue(copyValue(a.GetValue(i), map), i);
 				return n;
 			}
-			if (v is IList list && t.IsGenericType) {
+			if (v is IList list) {
 				var n = (IList)Activator.CreateInstance(t);
 				map[v] = n;
 				foreach (object e in list) n.Add(copyValue(e, map));
 				return n;
 			}
-			if (v is IDictionary dict) {
-				var n = (IDictionary)Activator.CreateInstance(t);
-				map[v] = n;
-				foreach (DictionaryEntry e in dict) n[copyValue(e.Key, map)] = copyValue(e.Value, map);
-				return n;
-			}
-			if ((t.Namespace ?? "").StartsWith("System")) return v;
 			object c = memberwiseClone.Invoke(v, null);
 			map[v] = c;
 			copyFieldsOf(t, v, c, map);

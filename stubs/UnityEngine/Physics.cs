@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public struct RaycastHit {
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
 	}
@@ -67,23 +66,22 @@ namespace UnityEngine {
 		static bool overlap(Collider a, Collider b) {
 			if (b is SphereCollider && !(a is SphereCollider)) return overlap(b, a);
 			SphereCollider sa = a as SphereCollider;
-			BoxCollider ba = a as BoxCollider, bb = b as BoxCollider;
+			BoxCollider bb = b as BoxCollider;
 			if (sa != null && b is SphereCollider sb) {
 				float r = sa.worldRadius + sb.worldRadius;
 				return (sa.worldCenter - sb.worldCenter).sqrMagnitude <= r * r;
 			}
-			if (sa != null && bb != null) {
+			if (sa != null) {
 				float r = sa.worldRadius;
 				return (bb.closestPoint(sa.worldCenter) - sa.worldCenter).sqrMagnitude <= r * r;
 			}
-			if (ba != null && bb != null) return boxesOverlap(ba, bb);
-			return false;
+			return boxesOverlap((BoxCollider)a, bb);
 		}
 
 		// separating axis test on the boxes' face directions and their cross products
 		static bool boxesOverlap(BoxCollider a, BoxCollider b) {
 			Vector3[] ha = a.worldHalfAxes, hb = b.worldHalfAxes;
-			Vector3 d = b.worldCenter - a.worldCenter;
+			Vector3 d = b.transform.position - a.transform.position;
 			var axes = new List<Vector3>(ha);
 			axes.AddRange(hb);
 			foreach (Vector3 u in ha) {

@@ -12,19 +12,19 @@ namespace UnityEngine {
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 
-		public static int GetInt(string key, int defaultValue = 0) {
+		public static int GetInt(string key) {
 			object v;
-			return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+			return values.TryGetValue(key, out v) && v is int ? (int)v : 0;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f) {
+		public static float GetFloat(string key) {
 			object v;
-			return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
+			return values.TryGetValue(key, out v) && v is float ? (float)v : 0f;
 		}
 
-		public static string GetString(string key, string defaultValue = "") {
+		public static string GetString(string key) {
 			object v;
-			return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+			return values.TryGetValue(key, out v) && v is string ? (string)v : "";
 		}
 
 		public static bool HasKey(string key) { return values.ContainsKey(key); }

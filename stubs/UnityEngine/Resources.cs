@@ -1,16 +1,9 @@
 // Stand-in for Unity's Resources: loads what Engine.registerResource registered under the path.
-using System;
-
 namespace UnityEngine {
 	public static class Resources {
 		public static Object Load(string path) {
 			Object obj;
 			return Engine.resources.TryGetValue(path, out obj) ? obj : null;
-		}
-
-		public static Object Load(string path, Type systemTypeInstance) {
-			Object obj = Load(path);
-			return systemTypeInstance.IsInstanceOfType(obj) ? obj : null;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() {

@@ -1,10 +1,6 @@
 // Stand-in for Unity's RuntimePlatform (the platforms a player of this game may run on).
 namespace UnityEngine {
 	public enum RuntimePlatform {
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13

@@ -7,7 +7,7 @@ namespace UnityEngine {
 
 		public static float time { get { return (float)(inFixed ? fixedNow : now); } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : delta; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 
@@ -15,7 +15,6 @@ namespace UnityEngine {
 			now = fixedNow = 0;
 			delta = 0f;
 			inFixed = false;
-			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
 			frameCount = 0;
 		}

@@ -47,8 +47,6 @@ namespace UnityEngine {
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		// Componentwise, as Unity's lossyScale.
 		internal Vector3 worldScale() {
@@ -68,12 +66,6 @@ namespace UnityEngine {
 			get { return parentRaw; }
 			set {
 				if (value == parentRaw) return;
-				for (Transform t = value; t != null; t = t.parentRaw) {
-					if (t == this) {
-						Debug.LogError("Can't make " + name + " a child of itself or of its own children");
-						return;
-					}
-				}
 				Vector3 p = position, s = worldScale();
 				Quaternion r = rotation;
 				bool wasActive = gameObject.activeInHierarchy;
