@@ -38,8 +38,7 @@ public static class Messenger {
 		// A copy, so a listener may add listeners while it is called.
 		if (!listeners.ContainsKey(name))
 			return new List<Delegate>();
-		// A listener of an object destroyed since (a level left) is dropped, as Unity's messenger
-		// forgets a level's listeners when the next one loads.
+		// Listeners of objects destroyed since (a level left) are dropped.
 		listeners[name].RemoveAll(d => d.Target is UnityEngine.Object o && o == null);
 		return new List<Delegate>(listeners[name]);
 	}
