@@ -66,9 +66,10 @@ public class Skull : MonoBehaviour {
 		if (sphereCollider != null) {
 			var c = sphereCollider.transform.TransformPoint(sphereCollider.center);
 			var proj = MathHelper.calculateLinePointMinDistance(origin, direction, c);
-			// dist is the distance along the ray to the centre, so a nearer collider hides the skull.
-			if (proj <= sphereCollider.radius) {
-				dist = Vector3.Dot(c - origin, direction.normalized);
+			// dist is the distance along the ray to the centre, so a nearer collider hides the skull;
+			// a skull behind the origin is not hit.
+			dist = Vector3.Dot(c - origin, direction.normalized);
+			if (proj <= sphereCollider.radius && dist >= 0) {
 				hitCollider = sphereCollider;
 				return true;
 			}

@@ -373,22 +373,20 @@ public class Zombie : MonoBehaviour
 		if(colliderNameDamageZone.ContainsKey(collisionColliderName)) {
 			DamageZone dz = colliderNameDamageZone[collisionColliderName];
 			
-			Data.instance.stats.addHit(collisionColliderName);
-		
 			if(dz.isHead) {
 				Messenger.Broadcast("headshotAt", lastHit.position);
 				Data.instance.achievements.report(Achievements.Field.HEADSHOT, 0);
 			}
 			
+			Data.instance.stats.addHit(collisionColliderName);
+			
 			
 			if(dz.hideOnHit) {
 				hideMeshPart(collisionColliderName);
 				
-				// Disabling every sphere of the part stops it from being hit again, so a lost limb
-				// cannot repeat its damage or its FALL trigger.
-				foreach(var collider in colliderNameMap[collisionColliderName]) {
-					collider.enabled = false;
-				}
+				// Emptying the part's sphere list takes it out of raycast, so a lost limb cannot
+				// repeat its damage or its FALL trigger.
+				colliderNameMap[collisionColliderName].Clear();
 				
 			}
 			
@@ -809,9 +807,9 @@ public class Zombie : MonoBehaviour
 				}
 				
 				// dist is the distance along the ray to the sphere centre, which raycastActive
-				// compares with the nearest collider's distance.
-				if(calcDist <= sphereCollider.radius) {
-					dist = Vector3.Dot(center - origin, direction.normalized);
+				// compares with the nearest collider's distance; a sphere behind the origin is not hit.
+				dist = Vector3.Dot(center - origin, direction.normalized);
+				if(calcDist <= sphereCollider.radius && dist >= 0) {
 					hitCollider = sphereCollider;
 					return true;
 				}

@@ -11,12 +11,12 @@ public class SavesTest : EngineTest {
 		var d = Data.instance;
 		d.highscore.extendScore(1, 120);
 		d.highscore.extendScore(2, 300);
+		d.achievements.report(Achievements.Field.HEADSHOT);
 		d.stats.addHit(Stats.Field.HEAD);
 		d.stats.addHit("lower_leg_R");
 		d.stats.save();
 		d.achievements.report(Achievements.Field.ALICE, (int)Achievements.Alice.CAT);
 		d.achievements.report(Achievements.Field.COMBO, 12);
-		d.achievements.report(Achievements.Field.HEADSHOT);
 		d.achievements.save();
 		Data.reset();
 		d = Data.instance;
@@ -27,7 +27,7 @@ public class SavesTest : EngineTest {
 		Assert.Equal(1, d.stats.getHits(Stats.Field.LEG_RIGHT));
 		Assert.Equal(new[] { false, false, true, false }, d.achievements.statusListAlice);
 		Assert.Equal(12, d.achievements.statusCombo);
-		Assert.Equal(2, d.achievements.statusHeadshot);
+		Assert.Equal(1, d.achievements.statusHeadshot);
 		noErrors();
 	}
 

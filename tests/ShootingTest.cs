@@ -100,15 +100,20 @@ public class ShootingTest : EngineTest {
 		Assert.Equal(10, w.currentBullets[0]);
 	}
 
-	[Fact]
-	public void spheresAreHitOnlyBeforeTheNearestCollider() {
-		start();
+	static GameObject skull(float z) {
 		var g = Level.make("skull", null, typeof(SphereCollider), typeof(ObjectRecyclerDepositMe));
-		g.transform.position = new Vector3(0, 1.6f, 8);
+		g.transform.position = new Vector3(0, 1.6f, z);
 		var s = g.AddComponent<Skull>();
 		s.followThis = g;
 		s.initialFollowTime = s.lifetime = 100;
 		s.player = Level.player;
+		return g;
+	}
+
+	[Fact]
+	public void spheresAreHitOnlyBeforeTheNearestCollider() {
+		start();
+		var g = skull(8);
 		var wall = box(5, 20);
 		wall.AddComponent<Wall>();
 		Engine.step();
@@ -122,5 +127,19 @@ public class ShootingTest : EngineTest {
 		Assert.Equal(0, t.hits);
 		Assert.Equal(1, Data.instance.stats.getHits(Stats.Field.SKULL));
 		Assert.Contains("hit_skull", Level.playing());
+	}
+
+	[Fact]
+	public void nothingBehindThePlayerOrBehindAWallIsHit() {
+		start();
+		var behind = ZombieTest.zombie(new Vector3(0, 0.6f, -6));
+		var ahead = ZombieTest.zombie(new Vector3(0, 0.6f, 9));
+		var g = skull(-3);
+		box(4, 20).AddComponent<Wall>();
+		Engine.step();
+		fire();
+		Assert.True(g.activeSelf);
+		Assert.Equal(3, behind.health);
+		Assert.Equal(3, ahead.health);
 	}
 }

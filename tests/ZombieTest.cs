@@ -41,7 +41,7 @@ public class ZombieTest : EngineTest {
 		return g;
 	}
 
-	static Zombie zombie(Vector3 at, int skulls = 0) {
+	internal static Zombie zombie(Vector3 at, int skulls = 0) {
 		return ((GameObject)Object.Instantiate(prefab(skulls), at, Quaternion.LookRotation(-at))).GetComponent<Zombie>();
 	}
 
@@ -95,7 +95,7 @@ public class ZombieTest : EngineTest {
 		Assert.True(playing(zombie, "die"));
 		Assert.Equal(14, Data.instance.score);
 		Assert.Equal(1, Data.instance.stats.getHits(Stats.Field.HEAD));
-		Assert.NotEqual(0, Data.instance.achievements.statusHeadshot);
+		Assert.Equal(1, Data.instance.achievements.statusHeadshot);
 		Engine.step();
 		Assert.NotNull(Object.FindObjectOfType(typeof(Billboard)));
 		Engine.step(88);
@@ -117,6 +117,10 @@ public class ZombieTest : EngineTest {
 		z.followPath("p", new Vector3(0, 0, 40));
 		Engine.step(10);
 		hit(z, "lower_arm_L");
+		var arm = z.gameObject.findChildByNameDeep("lower_arm_L").findComponentDeep<SphereCollider>();
+		SphereCollider c; float d;
+		Assert.True(z.raycast(arm.transform.TransformPoint(arm.center) - new Vector3(0, 0, 5), Vector3.forward, out c, out d));
+		Assert.NotEqual("lower_arm_L", c.name);
 		var m = z.GetComponent<SkinnedMeshRenderer>();
 		Assert.Equal("hidden (Instance)", m.materials[2].name);
 		Assert.Null(m.materials[3]);
