@@ -18,8 +18,9 @@ public static class CoroutineHelper {
 	}
 
 	public static IEnumerator WaitFor(Func<bool> condition) {
-		while(!condition())
+		do
 			yield return null;
+		while(!condition());
 	}
 
 	public static IEnumerator CallAndSetFinished(MonoBehaviour owner, IEnumerator coroutine, Action onFinished) {

@@ -47,14 +47,14 @@ public class SpawnPoint : MonoBehaviour
         followPathNames.Clear();
     }
 
-    private void resetZombieCount(int count)
+    private void resetZombieCount(float count)
     {
         zombieCount = count;
     }
 
-    private void setSkullCount(int count)
+    private void setSkullCount(float count)
     {
-        skullCount = count;
+        skullCount = (int)count;
     }
 
     /// <summary>

@@ -399,10 +399,11 @@ public class Weapon : MonoBehaviour {
 		if (availableWeapons.Contains(type) && availableWeapons.Count > 1)
 		{
 			availableWeapons.Remove(type);
-			// Moving away from a removed weapon uses the normal change cooldown.
 			if (currentType == (int)type)
 			{
-				change(true);
+				currentType = (int)availableWeapons[0];
+				if (onEventChange != null)
+					onEventChange(this);
 			}
 		}
 	}

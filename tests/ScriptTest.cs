@@ -81,7 +81,7 @@ public class ScriptTest : EngineTest {
 		float t = Time.time;
 		Level.script.executeScript("look at house\n  bg text 3 Beside\ntext 1 Hello\nwait time 1\nspeed 10\ncam path_cam\n"
 			+ "look nowhere\nspeed normal\nfollow_without_rotation road\nunlock\nsound swear\nwait empty walkers\n"
-			+ "weapon add 1\ntimescale 2\nlater 0.5 sound creaking_door\nfade out\nload scene2");
+			+ "weapon add 1\nweapon remove 1\ntimescale 2\nlater 0.5 sound creaking_door\nfade out\nload scene2");
 		until(() => shows("Hello"));
 		Assert.True(Time.time - t < 1);
 		Assert.Equal(GameObject.Find("house"), Level.player.lookAt);
@@ -97,9 +97,12 @@ public class ScriptTest : EngineTest {
 		Engine.step(30);
 		Assert.DoesNotContain(Weapon.Type.Shotgun, Level.weapon.availableWeapons);
 		Object.Destroy(walker);
-		until(() => Level.weapon.availableWeapons.Contains(Weapon.Type.Shotgun));
-		Assert.Equal(2, Time.timeScale);
+		until(() => Time.timeScale == 2);
+		Assert.Equal(new[] { Weapon.Type.Pistole }, Level.weapon.availableWeapons);
 		until(() => Level.playing().Contains("creaking_door"));
+		until(() => Level.weapon.canFire);
+		Level.weapon.fireStart();
+		Assert.Equal(11, Level.weapon.currentBullets[0]);
 		Assert.Empty(built);
 		until(() => built.Contains("scene2"));
 		Assert.DoesNotContain(Debug.logged, l => l.StartsWith("Error"));
@@ -108,9 +111,12 @@ public class ScriptTest : EngineTest {
 	[Fact]
 	public void waitsFinishOnTheirCondition() {
 		Level.load();
-		var sp = spawn(2);
-		Level.script.executeScript("wait time 1\nunlock_level 1\nwait some g\nunlock_level 2\nwait empty spawn\n"
-			+ "unlock_level 3\nwait dead g\nunlock_level 4\nwait for_godot g\nunlock_level 5");
+		var sp = spawn(1);
+		sp.assetList = new[] { ZombieTest.prefab(0) };
+		sp.minInterval = sp.maxInterval = 0.5f;
+		path("p", 0, 20, 0, 30);
+		Level.script.executeScript("wait time 1\nunlock_level 1\nwait some g\nunlock_level 2\ncall spawn replacePathNameAndActivate p\nwait empty spawn\n"
+			+ "wait dead g\nunlock_level 3\nwait for_godot g\nunlock_level 4");
 		System.Func<int> mark = () => UserPrefs.getInt(UserPrefs.Field.LEVEL);
 		Engine.step(30);
 		Assert.Equal(0, mark());
@@ -121,15 +127,13 @@ public class ScriptTest : EngineTest {
 		var m = member("g");
 		Engine.step(3);
 		Assert.Equal(2, mark());
-		Engine.step(10);
-		Assert.Equal(2, mark());
-		sp.zombieCount = 0;
-		Engine.step(3);
-		Assert.Equal(3, mark());
-		Engine.step(10);
 		Object.Destroy(m);
+		Engine.step(40);
+		Assert.Equal(0, sp.zombieCount);
+		Assert.Equal(2, mark());
+		foreach (var z in GameObjectGroups.instance.getComponentsInGroup<Zombie>("g")) Object.Destroy(z.gameObject);
 		Engine.step(3);
-		Assert.Equal(5, mark());
+		Assert.Equal(4, mark());
 	}
 
 	[Fact]
@@ -149,6 +153,10 @@ public class ScriptTest : EngineTest {
 		Assert.Empty(sp.followPathNames);
 		line("call spawn addPathNameAndActivate b, c");
 		Assert.Equal(new[] { "b", "c" }, sp.followPathNames);
+		line("call spawn setSkullCount 2");
+		line("call spawn resetZombieCount 4");
+		Assert.Equal(2, sp.skullCount);
+		Assert.Equal(4, sp.zombieCount);
 		line("call AudioManager fadeOutMusic 0.1");
 		Engine.step(5);
 		Assert.Empty(Level.playing());

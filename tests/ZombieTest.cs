@@ -26,7 +26,7 @@ public class ZombieTest : EngineTest {
 		return s;
 	}
 
-	static GameObject prefab(int skulls) {
+	internal static GameObject prefab(int skulls) {
 		var g = asset("Zombie");
 		clips(g, "base crawl crawlattack crawlhit crawldie die fall walk attack hit throw");
 		g.AddComponent<SkinnedMeshRenderer>().materials = new Material[6];
