@@ -14,6 +14,7 @@ public class AudioManager : MonoBehaviour {
 	private List<AudioManagerSfx> sfxList = new List<AudioManagerSfx>();
 	private LoopSound music;
 	private string musicName;
+	private bool musicOn;
 
 	public bool useMusic {
 		get { return UserPrefs.getBool(UserPrefs.Field.MUSIC); }
@@ -25,6 +26,12 @@ public class AudioManager : MonoBehaviour {
 
 	void Awake() {
 		instance = this;
+	}
+
+	void Update() {
+		// The main menu's Options write the preference alone; the music follows it.
+		if (useMusic != musicOn)
+			enableMusic(useMusic);
 	}
 
 	/// <summary>
@@ -82,6 +89,7 @@ public class AudioManager : MonoBehaviour {
 	}
 
 	public void enableMusic(bool on) {
+		musicOn = on;
 		UserPrefs.setValue(UserPrefs.Field.MUSIC, on);
 		if (!on)
 			stopMusic(0);
@@ -116,6 +124,11 @@ public class AudioManager : MonoBehaviour {
 			return;
 		var old = music;
 		music = null;
+		// A music whose fade-in has not begun is silent and goes at once.
+		if (old.GetComponent<AudioSource>().volume == 0) {
+			Destroy(old.gameObject);
+			return;
+		}
 		old.fadeTime = fadeTime;
 		old.fadeOut(() => Destroy(old.gameObject));
 	}

@@ -115,6 +115,7 @@ public class MainMenu : MonoBehaviour
 					// Labels are not refreshed here, so they keep their old text until Options is
 					// reopened.
 					UserPrefs.setupDefault();
+					Data.reset();
 					break;
 			}
 		}

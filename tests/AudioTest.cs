@@ -24,8 +24,10 @@ public class AudioTest : EngineTest {
 		Engine.registerResource("snd/boom", new AudioClip("boom", 1));
 		SoundHelper.playSoundAt(Vector3.up, "snd/boom");
 		Assert.True(GameObject.Find("One shot audio").GetComponent<AudioSource>().isPlaying);
+		m.playMusic("boss_music");
 		m.playMusic("menu_music");
 		Engine.step(16);
+		Assert.Null(source("music boss_music"));
 		Assert.InRange(source("music menu_music").volume, 0.4f, 0.6f);
 		Engine.step(16);
 		Assert.Equal(1, source("music menu_music").volume);

@@ -120,6 +120,7 @@ public class MenuTest : EngineTest {
 	[Fact]
 	public void optionSwitchesFlipPrefsAndLabelsAndResetWritesDefaults() {
 		UserPrefs.setValue(UserPrefs.Field.LEVEL, 5);
+		UserPrefs.setValue(UserPrefs.Field.HIGHSCORE, "{\"0\":\"120\"}");
 		ready();
 		Assert.True(RenderSettings.fog);
 		Assert.Equal("Good", QualitySettings.names[QualitySettings.GetQualityLevel()]);
@@ -133,12 +134,24 @@ public class MenuTest : EngineTest {
 		Assert.Equal("Fast", QualitySettings.names[QualitySettings.GetQualityLevel()]);
 		tap(btn("BtnsOptions", 4));
 		Assert.Equal(0, UserPrefs.getInt(UserPrefs.Field.LEVEL));
+		Assert.Equal(0, Data.instance.highscore.getScore(0));
 		Assert.False(UserPrefs.getBool(UserPrefs.Field.GIROSCOPE));
 		Assert.True(UserPrefs.getBool(UserPrefs.Field.MUSIC) && UserPrefs.getBool(UserPrefs.Field.SOUNDFX) && UserPrefs.getBool(UserPrefs.Field.SFX));
 		Assert.Equal(6, shown("BtnsMainMenu"));
 		tap(btn("BtnsMainMenu", 1));
 		Assert.Equal("giroscope off|music on|soundFX on|sfx yes", texts("BtnsOptions", 4));
 		Assert.DoesNotContain(Debug.logged, l => l.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void musicSwitchInOptionsStopsAndRestartsTheMusic() {
+		ready();
+		Assert.Contains("menu_music", playing());
+		tap(btn("BtnsMainMenu", 1));
+		tap(btn("BtnsOptions", 1));
+		Assert.DoesNotContain("menu_music", playing());
+		tap(btn("BtnsOptions", 1));
+		Assert.Contains("menu_music", playing());
 	}
 
 	[Fact]
