@@ -10,7 +10,6 @@ public class ObjectRecyclerDepositMe : MonoBehaviour {
 
 	public void Deposit() {
 		gameObject.SetActive(false);
-		if (recycler != null)
-			recycler.deposit(tag, gameObject);
+		recycler.deposit(tag, gameObject);
 	}
 }

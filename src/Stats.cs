@@ -43,8 +43,7 @@ public class Stats
 						}
 				} else {
 						Debug.Log ("first init statsMap");
-						// First run seeds every known field with 0 and saves, so the head entry
-						// exists for the leaderboard.
+						// First run seeds every known field with 0 and saves them.
 						foreach (var f in field_names)
 								statsMap [f] = 0;
 						save();

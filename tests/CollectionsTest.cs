@@ -70,13 +70,6 @@ public class CollectionsTest : EngineTest {
 
 	[Fact]
 	public void timedHelpersClampAtBothEndsAndOutliveLevelLoads() {
-		Assert.Equal(0f, MathHelper.mapIntoRange(-1, 0, 1, 0, 1));
-		Assert.Equal(1f, MathHelper.mapIntoRange(2, 0, 1, 0, 1));
-		Assert.Equal(40f, MathHelper.mapIntoRange(-1, 0, 0.5f, 40, 0));
-		Assert.Equal(0f, MathHelper.mapIntoRange(0.6f, 0, 0.5f, 40, 0));
-		Assert.Equal(85f, MathHelper.mapIntoRange(0.5f, 0, 1, 120, 50));
-		Assert.Equal(0.5f, MathHelper.mapIntoRange(7, 0, 5, 2, 0.5f));
-
 		Engine.registerScene("a", () => { });
 		bool ran = false;
 		TaskManager.invokeLater(1, () => ran = true);

@@ -42,6 +42,8 @@ public class PlayerTest : EngineTest {
 		Engine.step();
 		Assert.Equal(19, p.health);
 		var s = Level.make("skull", null, typeof(SphereCollider), typeof(ObjectRecyclerDepositMe), typeof(Skull)).GetComponent<Skull>();
+		s.GetComponent<ObjectRecyclerDepositMe>().tag = "skull";
+		s.GetComponent<ObjectRecyclerDepositMe>().recycler = ObjectRecycler.instance;
 		s.followThis = Level.make("thrower", null);
 		s.followThis.transform.position = new Vector3(0, 1.6f, 10);
 		s.speed = 10;

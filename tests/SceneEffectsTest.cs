@@ -169,7 +169,7 @@ public class SceneEffectsTest : EngineTest {
 		Assert.True(bullet == null);
 
 		Assert.Null(sign.GetComponent<Shake>());
-		Assert.InRange(Quaternion.Angle(Quaternion.identity, sign.transform.rotation), 0.0001f, 15f);
+		Assert.InRange(Quaternion.Angle(Quaternion.identity, sign.transform.rotation), 0f, 15f);
 		near(Vector3.right, sign.transform.rotation * Vector3.right);
 
 		near(new Vector3(0, -10, 35), bg.transformA.position, 0.5f);

@@ -103,6 +103,8 @@ public class ShootingTest : EngineTest {
 	static GameObject skull(float z) {
 		var g = Level.make("skull", null, typeof(SphereCollider), typeof(ObjectRecyclerDepositMe));
 		g.transform.position = new Vector3(0, 1.6f, z);
+		g.GetComponent<ObjectRecyclerDepositMe>().tag = "skull";
+		g.GetComponent<ObjectRecyclerDepositMe>().recycler = ObjectRecycler.instance;
 		var s = g.AddComponent<Skull>();
 		s.followThis = g;
 		s.initialFollowTime = s.lifetime = 100;

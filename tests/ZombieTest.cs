@@ -56,6 +56,7 @@ public class ZombieTest : EngineTest {
 
 	internal static void until(System.Func<bool> done) {
 		for (int i = 0; i < 1000 && !done(); i++) Engine.step();
+		Assert.True(done());
 	}
 
 	static bool playing(Zombie z, string clip) {

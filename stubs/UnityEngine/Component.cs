@@ -6,11 +6,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return gameObjectRaw; } }
 		public Transform transform { get { return gameObjectRaw.transform; } }
 
-		public string tag {
-			get { return gameObjectRaw.tag; }
-			set { gameObjectRaw.tag = value; }
-		}
-
 		public T GetComponent<T>() { return gameObjectRaw.GetComponent<T>(); }
 
 		public void SendMessage(string methodName, object value) { gameObjectRaw.SendMessage(methodName, value); }
