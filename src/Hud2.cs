@@ -604,10 +604,13 @@ public class Hud2 : MonoBehaviour
 		p.z+=0.5f;
 		_bulletList.transform.localPosition = p;
 		
-		_gunShowPosition = _gun.localPosition;
-		_gunHidePosition = _gun.localPosition;
-		// The hidden gun sits one HUD width to the left of where it is shown.
-		_gunHidePosition.x -= BLENDER_HUD_SIZE;
+		// Taken once, while the gun is shown: a later call may come while it is slid out.
+		if(_gunShowPosition.Equals(_gunHidePosition)) {
+			_gunShowPosition = _gun.localPosition;
+			_gunHidePosition = _gun.localPosition;
+			// The hidden gun sits one HUD width to the left of where it is shown.
+			_gunHidePosition.x -= BLENDER_HUD_SIZE;
+		}
 
 	}
 

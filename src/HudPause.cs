@@ -130,7 +130,7 @@ public class HudPause : MonoBehaviour {
 		(touch) => {
 			AudioManager.instance.enableSoundEFX(!AudioManager.instance.useSoundEFX);
 			string toggleOn  = "soundEFX on";
-			string toggleOff = "soundFX off";
+			string toggleOff = "soundEFX off";
 			
 			_btnSoundEFX.transform.Find("text").GetComponent<TextMesh>().text = AudioManager.instance.useSoundEFX ? toggleOn : toggleOff;
 			UserPrefs.setValue(UserPrefs.Field.SOUNDFX, AudioManager.instance.useSoundEFX);

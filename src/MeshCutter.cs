@@ -282,8 +282,8 @@ public class MeshCutter {
         // create three vertices of a plane located on the slicing plane
         Vector3 planeCenterOnCutPlane = MathHelper.projectOntoPlane(planeCenter, pointOnSlicePlane, slicePlaneNormal);
 		// The plane triangle has to reach past the whole object so that each crossing triangle is
-		// found, but it stays finite.
-		float r = calculateEnclosingAABBRadius(objMesh.bounds);
+		// found, but it stays finite. The radius is taken in world space, so it grows with the scale.
+		float r = (objTransform.TransformPoint(objMesh.bounds.max) - planeCenter).magnitude;
         r *= 2f;	// slicing plane should be to big, we are not using InfinitePlanes because we want to cut only a part of an object
                     // and not all objects which might end up in the same plane. Clipping makes this unfortunatelly neccessary
 
@@ -325,6 +325,7 @@ public class MeshCutter {
         );
         // delete cut obj
         UnityEngine.Object.Destroy(cutObj);
+        UnityEngine.Object.Destroy(cut);
 
         if (cutInfo.intersections.Count == 0) {
             return null;

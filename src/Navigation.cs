@@ -31,7 +31,9 @@ public class Navigation : MonoBehaviour {
 		RalrerioHelper.navigation = this;
 		isKeyboard = !UserPrefs.getBool(UserPrefs.Field.GIROSCOPE);
 		Input.compass.enabled = !isKeyboard;
-		// Taken as the zero reference; headings used later are relative to it.
+		// The heading at start is taken as the zero reference; headings used later are relative to it.
+		if(!isKeyboard)
+			magneticHeadingQueue.Enqueue(Input.compass.magneticHeading);
 		zeroMagneticHeading = denoisedMagneticHeading();
 		
 		_innerCamera = transform.GetChild(0);

@@ -41,11 +41,11 @@ public class ScriptExecutor : MonoBehaviour
 
     /// <summary>
     /// A miss is not cached, so a name whose object is not active yet is looked up again on the
-    /// next call. GameObject.Find only returns active objects.
+    /// next call; neither is a destroyed object. GameObject.Find only returns active objects.
     /// </summary>
     private GameObject findByNameCached(string name)
     {
-        if (findByNameCache.ContainsKey(name))
+        if (findByNameCache.ContainsKey(name) && findByNameCache[name] != null)
         {
             return findByNameCache[name];
         }

@@ -432,8 +432,7 @@ public class Zombie : MonoBehaviour
 		if(!isCrawling) {
 			animController.trigger(ZombieAnimationController.Trigger.DO_FALL);
 			isCrawling = true;
-			// Only speed is reduced; CHASING movement in FixedUpdate uses moveSpeed, so a crawler
-			// chases at full speed.
+			// Both path following and CHASING movement in FixedUpdate use speed.
 			speed *= crawlSpeedFactor;
 			
 			
@@ -657,7 +656,7 @@ public class Zombie : MonoBehaviour
 			transform.position = Vector3.MoveTowards(
 					transform.position, 
 					chaseTarget, 
-					moveSpeed*Time.fixedDeltaTime);
+					speed*Time.fixedDeltaTime);
 			transform.rotation = Quaternion.RotateTowards(
 					transform.rotation, 
 					Quaternion.LookRotation(diff), 
@@ -769,20 +768,21 @@ public class Zombie : MonoBehaviour
 	#endregion
 	
 	/// <summary>
-	/// Returns on the first zombie in activeZombies whose raycast passes, not the nearest one;
-	/// hitCollider is left as written by the last raycast call when false is returned inside the
-	/// loop.
+	/// Hits the nearest zombie in activeZombies whose raycast passes within maxDist.
 	/// </summary>
 	public static bool raycastActive(Vector3 origin, Vector3 direction, float maxDist, out SphereCollider hitCollider) {
+		SphereCollider nearest = null;
 		foreach(var zombie in activeZombies) {
 			float dist;
 			if(zombie.raycast(origin, direction, out hitCollider, out dist)) {
-				if(dist <= maxDist)
-					return true;
+				if(dist <= maxDist) {
+					maxDist = dist;
+					nearest = hitCollider;
+				}
 			}
 		}
-		hitCollider = null;
-		return false;
+		hitCollider = nearest;
+		return nearest != null;
 	}
 	
 	public bool raycast(Vector3 origin, Vector3 direction, out SphereCollider hitCollider, out float dist) {

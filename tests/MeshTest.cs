@@ -55,6 +55,8 @@ public class MeshTest : EngineTest {
 		var cut = MeshCutter.cutMeshByPlane(m, t, t.position, -Vector3.up);
 		Assert.Equal(4f, MeshGeometryHelper.calculateConvexObjectVolume(cut.objA), 2);
 		Assert.All(cut.objA, tri => Assert.All(tri.v, p => Assert.True(p.y < 1.0001f)));
+		t.localScale = Vector3.one * 8;
+		Assert.Equal(256f, MeshGeometryHelper.calculateConvexObjectVolume(MeshCutter.cutMeshByPlane(m, t, t.position, -Vector3.up).objA), 0);
 
 		var c = Shape.create2DCircleWithSegmentOutlineSize(Vector3.one, Vector3.up, 2, 2).points;
 		Assert.Equal(6, c.Count);

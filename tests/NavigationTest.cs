@@ -69,6 +69,7 @@ public class NavigationTest : EngineTest {
 
 	[Fact]
 	public void gyroAveragesHeadingsAroundNorthAndDropsTiltSpikes() {
+		Input.setCompassHeading(20);
 		start(true);
 		Assert.True(Input.compass.enabled);
 		Input.setAcceleration(new Vector3(0, 0, 1));
@@ -76,7 +77,7 @@ public class NavigationTest : EngineTest {
 			Input.setCompassHeading(i % 2 == 0 ? 350 : 10);
 			Engine.step();
 		}
-		Assert.Equal(0, signed(rig.eulerAngles.y), 0);
+		Assert.Equal(-20, signed(rig.eulerAngles.y), 0);
 		Assert.Equal(315, cam.localEulerAngles.x, 0);
 		Input.setAcceleration(new Vector3(0, 0, -3));
 		Engine.step();

@@ -135,13 +135,20 @@ public class ShootingTest : EngineTest {
 	public void nothingBehindThePlayerOrBehindAWallIsHit() {
 		start();
 		var behind = ZombieTest.zombie(new Vector3(0, 0.6f, -6));
+		var far = ZombieTest.zombie(new Vector3(0, 0.6f, 15));
 		var ahead = ZombieTest.zombie(new Vector3(0, 0.6f, 9));
 		var g = skull(-3);
-		box(4, 20).AddComponent<Wall>();
+		var wall = box(4, 20);
+		wall.AddComponent<Wall>();
 		Engine.step();
 		fire();
 		Assert.True(g.activeSelf);
 		Assert.Equal(3, behind.health);
 		Assert.Equal(3, ahead.health);
+		Object.Destroy(wall);
+		Engine.step(30);
+		fire();
+		Assert.True(ahead.health < 3);
+		Assert.Equal(3, far.health);
 	}
 }

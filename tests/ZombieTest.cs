@@ -162,6 +162,11 @@ public class ZombieTest : EngineTest {
 		until(() => z.state != Zombie.State.MOVING);
 		Assert.Equal(Zombie.State.CHASING, z.state);
 		Assert.True((z.transform.position - new Vector3(0, 0, 36)).magnitude < 0.2f);
+		hit(z, "lower_leg_L");
+		var at = z.transform.position;
+		Engine.step(10);
+		Assert.Equal(Zombie.State.CHASING, z.state);
+		Assert.InRange((z.transform.position - at).magnitude, 0.1f, 0.2f);
 	}
 
 	[Fact]
