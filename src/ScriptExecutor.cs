@@ -41,7 +41,7 @@ public class ScriptExecutor : MonoBehaviour
 
     /// <summary>
     /// A miss is not cached, so a name whose object is not active yet is looked up again on the
-    /// next call; neither is a destroyed object. GameObject.Find only returns active objects.
+    /// next call, as is a cached one that was destroyed. GameObject.Find only returns active objects.
     /// </summary>
     private GameObject findByNameCached(string name)
     {
