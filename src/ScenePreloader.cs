@@ -69,6 +69,10 @@ public class ScenePreloader : MonoBehaviour {
 				progress = fileIndex*1.0f/fileCount + (1.0f/fileCount) * www.progress;
 				yield return null;
 			}
+			if(www.error != null){
+				Debug.LogError(www.error);
+				yield break;
+			}
 			fileIndex++;
 		}
 		

@@ -28,6 +28,11 @@ public class LoadingTest : EngineTest {
 		Assert.Equal(1f, seen.Last());
 		Assert.Contains(GUI.drawn, d => d.text == "100%");
 		Assert.Equal(4, Debug.logged.Count(l => l.StartsWith("download ")));
+		Engine.downloadError = "no connection";
+		Application.LoadLevel("preloader");
+		Engine.step(30);
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.Contains("Error: no connection", Debug.logged);
 	}
 
 	[Fact]

@@ -33,11 +33,12 @@ namespace UnityEngine {
 	public sealed class WWW {
 		public float progress { get; internal set; }
 		public bool isDone { get; internal set; }
+		public string error { get; internal set; }
 
 		WWW() { }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) {
-			var www = new WWW();
+			var www = new WWW { error = Engine.downloadError };
 			Engine.downloads.Add(www);
 			return www;
 		}

@@ -20,6 +20,8 @@ namespace UnityEngine {
 		static int pendingLevel = -1;
 		static AsyncOperation pendingOperation;
 		internal static int loadedLevel;
+		// stand-in: the error that downloads started from now on end with; null, they succeed.
+		public static string downloadError;
 		const double EPSILON = 1e-6;
 
 		internal sealed class Invocation {
@@ -109,6 +111,7 @@ namespace UnityEngine {
 			pendingLevel = -1;
 			pendingOperation = null;
 			loadedLevel = 0;
+			downloadError = null;
 			Time.reset();
 			Application.reset();
 			EngineHooks.reset();
