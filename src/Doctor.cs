@@ -111,7 +111,7 @@ public class Doctor : MonoBehaviour
 				stateMachine.notifyTrigger(Trigger.BEAM_FINISHED);
 		}
 		
-		void throwSkullFrom(string name) {
+		void throwSkullFrom(string boneName) {
 				// Skulls come from the recycler and only the factory builds a new one, tagged so
 				// it goes back to the pool.
 				var recycle_tag = "skull_doctor"; var go = ObjectRecycler.instance.getObject(
@@ -121,14 +121,14 @@ public class Doctor : MonoBehaviour
 						dep.tag = recycle_tag; dep.recycler = ObjectRecycler.instance; 
 						return skull; });
 
-				var skull_go = go.GetComponent<Skull>();
-				skull_go.followThis = gameObject.findChildByNameDeep(name);
-				go.transform.position = skull_go.followThis.transform.position;
+				var thrownSkull = go.GetComponent<Skull>();
+				thrownSkull.followThis = gameObject.findChildByNameDeep(boneName);
+				go.transform.position = thrownSkull.followThis.transform.position;
 				
 				// Aims 90% of the way from the body toward the head camera.
-				skull_go.throwAtPosition = player.headCamera.transform.position * .9f + player.transform.position * .1f;
-				skull_go.player = player;
-				skull_go.damage = 1;
+				thrownSkull.throwAtPosition = player.headCamera.transform.position * .9f + player.transform.position * .1f;
+				thrownSkull.player = player;
+				thrownSkull.damage = 1;
 		}
 
 		private IEnumerator coShoot() {
@@ -169,9 +169,9 @@ public class Doctor : MonoBehaviour
 		/// </summary>
 		void msgHit(Hit hit) { 
 				if(blood != null) {
-						var b = (GameObject)Instantiate(blood, hit.position, Quaternion.identity);
-						b.transform.parent = transform;
-						Destroy(b, 2); }
+						var bloodParticles = (GameObject)Instantiate(blood, hit.position, Quaternion.identity);
+						bloodParticles.transform.parent = transform;
+						Destroy(bloodParticles, 2); }
 				
 				Data.instance.score += 25;
 				

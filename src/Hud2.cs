@@ -585,18 +585,18 @@ public class Hud2 : MonoBehaviour
 	void alignDisplay() {
 		// Corners are placed horizontally at 4 times the aspect ratio; 16:9 gives about 7.11.
 		float ratio = (float)Screen.width / (float)Screen.height;
-		float bla = ratio * 4;
+		float cornerOffsetX = ratio * 4;
 		
-		Vector3 p = transform.Find("hud/Display/UpLeft").localPosition;p.x = bla;
+		Vector3 p = transform.Find("hud/Display/UpLeft").localPosition;p.x = cornerOffsetX;
 		transform.Find("hud/Display/UpLeft").localPosition = p;
 		
-		p = transform.Find("hud/Display/UpRight").localPosition;p.x = -bla;
+		p = transform.Find("hud/Display/UpRight").localPosition;p.x = -cornerOffsetX;
 		transform.Find("hud/Display/UpRight").localPosition = p;
 
-		p = transform.Find("hud/Display/DownLeft").localPosition;p.x = bla;
+		p = transform.Find("hud/Display/DownLeft").localPosition;p.x = cornerOffsetX;
 		transform.Find("hud/Display/DownLeft").localPosition = p;
 
-		p = transform.Find("hud/Display/DownRight").localPosition;p.x = -bla;
+		p = transform.Find("hud/Display/DownRight").localPosition;p.x = -cornerOffsetX;
 		transform.Find("hud/Display/DownRight").localPosition = p;
 
 		p = transform.Find("hud/Display/DownRight").localPosition;

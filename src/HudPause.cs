@@ -73,16 +73,16 @@ public class HudPause : MonoBehaviour {
 		var _screenSixteenth 	= Screen.height / 16;
 		var _screenHalfWidth 	= Screen.width * 0.5f;
 		var _screenQuarterWidth = Screen.width * 0.25f;
-		var _screenHalfSixteenth = _screenSixteenth * 2;
+		var rowSpacing = _screenSixteenth * 2;
 		
 		// Rows are spaced two sixteenths apart and each is one sixteenth high, so a one-row gap is
 		// left between rows; row 3 is skipped, separating Continue and Exit from the toggles.
-		_areaContinueBtn 	= new Rect(_screenQuarterWidth, _screenHalfSixteenth, 	 _screenHalfWidth, _screenSixteenth);
-		_areaExitBtn 		= new Rect(_screenQuarterWidth, _screenHalfSixteenth * 2, _screenHalfWidth, _screenSixteenth);
-		_areaGiroBtn 		= new Rect(_screenQuarterWidth, _screenHalfSixteenth * 4, _screenHalfWidth, _screenSixteenth);
-		_areaMusicBtn 		= new Rect(_screenQuarterWidth, _screenHalfSixteenth * 5, _screenHalfWidth, _screenSixteenth);
-		_areaSoundEFXBtn 	= new Rect(_screenQuarterWidth, _screenHalfSixteenth * 6, _screenHalfWidth, _screenSixteenth);
-		_areaSFXBtn 		= new Rect(_screenQuarterWidth, _screenHalfSixteenth * 7, _screenHalfWidth, _screenSixteenth);
+		_areaContinueBtn 	= new Rect(_screenQuarterWidth, rowSpacing, 	 _screenHalfWidth, _screenSixteenth);
+		_areaExitBtn 		= new Rect(_screenQuarterWidth, rowSpacing * 2, _screenHalfWidth, _screenSixteenth);
+		_areaGiroBtn 		= new Rect(_screenQuarterWidth, rowSpacing * 4, _screenHalfWidth, _screenSixteenth);
+		_areaMusicBtn 		= new Rect(_screenQuarterWidth, rowSpacing * 5, _screenHalfWidth, _screenSixteenth);
+		_areaSoundEFXBtn 	= new Rect(_screenQuarterWidth, rowSpacing * 6, _screenHalfWidth, _screenSixteenth);
+		_areaSFXBtn 		= new Rect(_screenQuarterWidth, rowSpacing * 7, _screenHalfWidth, _screenSixteenth);
 	}
 
 	private void setupPauseTouchHandling () {

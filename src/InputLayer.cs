@@ -32,7 +32,7 @@ public class InputLayer : MonoBehaviour
 	
 	private GameObject currentTouchStartedAtObject;
 	private float currentTouchStartedAtTime;
-	private bool currentTouchSendLongPressMessage = false;
+	private bool currentTouchSentLongPressMessage = false;
 	private float currentTouchMoveDistanceCovered = 0;
 	private GameObject dragSourceObject;
 	private Vector3 dragSourceObjectStartPosition;
@@ -180,7 +180,7 @@ public class InputLayer : MonoBehaviour
 				case TouchPhase.Began:
 					currentTouchStartedAtObject = hit.a;
 					currentTouchStartedAtTime = Time.time;
-					currentTouchSendLongPressMessage = false;
+					currentTouchSentLongPressMessage = false;
 					currentTouchMoveDistanceCovered = 0.0f;
 					
 					
@@ -203,7 +203,7 @@ public class InputLayer : MonoBehaviour
 					handleDragDrop( dragSourceObject, hitStructEnded );
 					
 					//send click event, if neccessary
-					if( !currentTouchSendLongPressMessage
+					if( !currentTouchSentLongPressMessage
 					   && hit.a == currentTouchStartedAtObject
 					   && currentTouchMoveDistanceCovered<TouchInput.clickTouchMaxDistanceInPx() ) {
 						hit.a.SendMessageUpwards("OnTouchClick",new Hit{touch=touch,gameObject=hit.a},SendMessageOptions.DontRequireReceiver);
@@ -228,10 +228,10 @@ public class InputLayer : MonoBehaviour
 						
 						//send long press message, if neccessary
 						if (currentTouchMoveDistanceCovered < TouchInput.clickTouchMaxDistanceInPx()
-						    && !currentTouchSendLongPressMessage
+						    && !currentTouchSentLongPressMessage
 						    && Time.time - currentTouchStartedAtTime > 1.0f) {
 							hit.a.SendMessageUpwards ("OnTouchLongPress", new Hit{ touch = touch, gameObject = hit.a }, SendMessageOptions.DontRequireReceiver);
-							currentTouchSendLongPressMessage = true;
+							currentTouchSentLongPressMessage = true;
 						}
 						
 						//make sure the new touch gets registered

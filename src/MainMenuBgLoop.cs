@@ -35,8 +35,8 @@ public class MainMenuBgLoop : MonoBehaviour
 		// Each tile moves toward negative z; one already below zero rises back to ground at the
 		// same rate.
 		pos.z -= moveSpeed * Time.deltaTime;
-		float speed = moveSpeed * Time.deltaTime;
-		if(pos.y < -speed) pos.y += speed;
+		float step = moveSpeed * Time.deltaTime;
+		if(pos.y < -step) pos.y += step;
 		else pos.y = 0;
 		
 		// With tileSize 40, a tile reaching z = -40 jumps to z = 40, just ahead of the other tile,

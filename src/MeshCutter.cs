@@ -70,25 +70,25 @@ public class MeshCutter {
         /// returns an empty list.
         /// </summary>
         public List<Vector3> generateConnectedAndSortedVertexList() {
-            List<Vector3> prev = new List<Vector3>();
+            List<Vector3> sortedPoints = new List<Vector3>();
             // Two ends count as the same point when closer than half the shortest edge, so float
             // noise between neighbouring triangles still joins them while distinct cut points stay
             // apart.
-            float min = minDistance / 2f;
+            float joinTolerance = minDistance / 2f;
             if (edges.Count == 1) {
-                prev.Add(edges[0].a);
-                prev.Add(edges[0].b);
+                sortedPoints.Add(edges[0].a);
+                sortedPoints.Add(edges[0].b);
             }
             else if (edges.Count > 1) {
                 Vector3 start = edges[0].a;
                 edges.RemoveAt(0);
-                prev.Add(start);
+                sortedPoints.Add(start);
                 while (edges.Count > 0) {
-                    start = removeConnectedEdgeAndGiveNextPoint(start, min);
-                    prev.Add(start);
+                    start = removeConnectedEdgeAndGiveNextPoint(start, joinTolerance);
+                    sortedPoints.Add(start);
                 }
             }
-            return prev;
+            return sortedPoints;
         }
 
         /// <summary>

@@ -184,10 +184,10 @@ public static class MeshGeometryHelper {
 
         Vector3 normalTri = Vector3.Cross(v0 - v1, v2 - v1);
 
-        Vector3 HLine = (cutLineStart + cutLineEnd) * 0.5f;
+        Vector3 cutLineMid = (cutLineStart + cutLineEnd) * 0.5f;
         // Normal of the line within the triangle's plane; the sign of the dot with it tells which
         // side of the cut line a vertex lies on.
-        Vector3 cutAxis = Vector3.Cross(cutLineStart - HLine, normalTri);
+        Vector3 cutAxis = Vector3.Cross(cutLineStart - cutLineMid, normalTri);
 
         List<Vector3WithUV> side1 = new List<Vector3WithUV>();
         List<Vector3WithUV> side2 = new List<Vector3WithUV>();
@@ -198,7 +198,7 @@ public static class MeshGeometryHelper {
         Vector3 inside1uv = triangle.calculateInsideUV(cutLineEnd);
 
         for (int v = 0; v < 3; v++) {
-            float Dcut = Vector3.Dot(cutAxis, triangle.v[v] - HLine);
+            float Dcut = Vector3.Dot(cutAxis, triangle.v[v] - cutLineMid);
             // A vertex lying exactly on the cut line is only logged and left out of both sides, so
             // the checks on side counts then fail.
             if (Dcut > 0)
@@ -229,10 +229,10 @@ public static class MeshGeometryHelper {
         result.Add(new Triangle(cutLineStart, cutLineEnd, side1[0].v, inside0uv, inside1uv, side1[0].uv));
 
         // check if point order is correct
-        float distFromCutAxis = MathHelper.calculateLinePointMinDistance(side1[0].v, (side2[1].v - side1[0].v), cutLineEnd);
+        float cutEndDistFromEdge = MathHelper.calculateLinePointMinDistance(side1[0].v, (side2[1].v - side1[0].v), cutLineEnd);
         // Orders side2 so that cutLineEnd lies on the edge from side1[0] to side2[1]. The last two
         // triangles then cover the four-sided piece without overlapping.
-        if (distFromCutAxis > 1e-06f) {
+        if (cutEndDistFromEdge > 1e-06f) {
             // swap vertex
             Vector3WithUV temp = side2[0];
             side2[0] = side2[1];

@@ -74,13 +74,13 @@ public class Navigation : MonoBehaviour {
 		
 		transform.Rotate(0, v.x * 2, 0);
 
-		var down = v.z * 2;
+		var pitchStep = v.z * 2;
 
 		if(v.z < 0 && canRotateCamera(true))
-			_innerCamera.Rotate( down, 0, 0);
+			_innerCamera.Rotate( pitchStep, 0, 0);
 		
 		if(v.z > 0 && canRotateCamera(false))
-			_innerCamera.Rotate( down, 0, 0);
+			_innerCamera.Rotate( pitchStep, 0, 0);
 	}
 	
 	private void useKeyboard() {

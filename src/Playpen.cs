@@ -4,25 +4,25 @@ public class Playpen : MonoBehaviour {
     /// <summary>
     /// Holds five floats.
     /// </summary>
-    FloatRingBuffer b = new FloatRingBuffer(5);
+    FloatRingBuffer buffer = new FloatRingBuffer(5);
 	// Use this for initialization
 	void Start () {
         int i = 0;
         // Pushes 0 to 4 until full, then pops until empty, logging the buffer each step.
-        while (!b.IsFull)
+        while (!buffer.IsFull)
         {
-            b.Enqueue(i);
-            Debug.Log(b);
-            Debug.Log(ListHelper.ToStringContent(b.Enum()));
+            buffer.Enqueue(i);
+            Debug.Log(buffer);
+            Debug.Log(ListHelper.ToStringContent(buffer.Enum()));
             i++;
         }
 
-        while (!b.IsEmpty)
+        while (!buffer.IsEmpty)
         {
-            float k = b.Dequeue();
+            float k = buffer.Dequeue();
             Debug.Log(k);
-            Debug.Log(b);
-            Debug.Log(ListHelper.ToStringContent(b.Enum()));
+            Debug.Log(buffer);
+            Debug.Log(ListHelper.ToStringContent(buffer.Enum()));
         }
 
 	}

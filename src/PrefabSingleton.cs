@@ -12,17 +12,17 @@ public class PrefabSingleton : MonoBehaviour {
 	public bool destroyOnLoad = false;
 
 	void CheckForSingleton(){
-        GameObject dude = GameObject.Find(singletonGameObjectName);
+        GameObject singletonObject = GameObject.Find(singletonGameObjectName);
 
-		if(dude == null){
+		if(singletonObject == null){
 				// The name lookup finds the copy made earlier, so reloading the scene does not
 				// duplicate it.
 				var prefab = Resources.Load(prefabResouceName) as GameObject;
-				dude = Instantiate(prefab) as GameObject;
-				dude.name = singletonGameObjectName;
+				singletonObject = Instantiate(prefab) as GameObject;
+				singletonObject.name = singletonGameObjectName;
 				
 				if(this.destroyOnLoad == false){
-					DontDestroyOnLoad(dude);
+					DontDestroyOnLoad(singletonObject);
 				}
 		}
 	}

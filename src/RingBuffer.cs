@@ -7,8 +7,8 @@ public class RingBuffer<T>
 {
 	T[] buffer;
 	
-	int start;
-	int end;
+	int writeIndex;
+	int readIndex;
 	int count;
 	
 	int size;
@@ -20,8 +20,8 @@ public class RingBuffer<T>
 		this.buffer = new T[this.size];
 		
 		this.count = 0;
-		this.start = 0;
-		this.end = 0;
+		this.writeIndex = 0;
+		this.readIndex = 0;
 	}
 	
 	public bool IsEmpty 
@@ -53,22 +53,22 @@ public class RingBuffer<T>
 	/// </summary>
 	public void Enqueue( T e ) 
 	{
-		buffer[start % size] = e;
+		buffer[writeIndex % size] = e;
 		
 		if (count < size) count++;
-		else end++;
+		else readIndex++;
 		
-		start++;
+		writeIndex++;
 	}
 	
 	public T Dequeue() 
 	{
 		// On an empty buffer this returns whatever value the slot already held and still advances
-		// end.
-		T result = buffer[end % size];
+		// readIndex.
+		T result = buffer[readIndex % size];
 		
 		if (count > 0) count--;
-		end++;
+		readIndex++;
 		
 		return result;
 	}
@@ -78,7 +78,7 @@ public class RingBuffer<T>
 		int i = 0;
 		while (i < count) 
 		{
-			yield return buffer[(end + i) % size];
+			yield return buffer[(readIndex + i) % size];
 			i++;
 		}
 	}
@@ -88,8 +88,8 @@ public class RingBuffer<T>
 	/// </summary>
 	public void Clear()
 	{
-		start = 0;
-		end = 0;
+		writeIndex = 0;
+		readIndex = 0;
 		count = 0;
 	}
 	

@@ -107,8 +107,8 @@ public class SceneLoader : MonoBehaviour {
 
 		// Scales the GUI so 640 design units fill the screen height; on a 1280-high screen
 		// everything is drawn twice as large.
-		float mindim = Screen.height / 640f;
-		GUI.matrix = Matrix4x4.TRS(new Vector3((Screen.width - (_rect_loading.width * mindim)) * 0.5f, (Screen.height- (_rect_loading.height * mindim))  * 0.5f, 0), Quaternion.identity, new Vector3(mindim, mindim, mindim));
+		float guiScale = Screen.height / 640f;
+		GUI.matrix = Matrix4x4.TRS(new Vector3((Screen.width - (_rect_loading.width * guiScale)) * 0.5f, (Screen.height- (_rect_loading.height * guiScale))  * 0.5f, 0), Quaternion.identity, new Vector3(guiScale, guiScale, guiScale));
 		
 		GUI.Label(_rect_headline, _isDownloading ? "Downloading" : "Loading", customGuiStyleTFstats);
 		

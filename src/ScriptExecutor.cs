@@ -49,13 +49,13 @@ public class ScriptExecutor : MonoBehaviour
         {
             return findByNameCache[name];
         }
-        GameObject e = GameObject.Find(name);
-        if (e == null)
+        GameObject found = GameObject.Find(name);
+        if (found == null)
         {
             return null;
         }
-        findByNameCache[name] = e;
-        return e;
+        findByNameCache[name] = found;
+        return found;
     }
 
     /// <summary>
@@ -458,11 +458,11 @@ public class ScriptExecutor : MonoBehaviour
                                                                 if (cmd == "weapon")
                                                                 {
                                                                     string commandName = getWordOrNull(param, 0, false);
-                                                                    string weaponName = getWordOrNull(param, 1, true);
+                                                                    string weaponTypeNumber = getWordOrNull(param, 1, true);
                                                                     // The second word is the numeric Weapon.Type value,
                                                                     // and int.Parse throws on anything else. Words other
                                                                     // than add/remove change nothing.
-                                                                    Weapon.Type type = (Weapon.Type)(int.Parse(weaponName));
+                                                                    Weapon.Type type = (Weapon.Type)(int.Parse(weaponTypeNumber));
                                                                     if (commandName == "add")
                                                                     {
                                                                         player.GetComponent<Weapon>().addWeapon(type);

@@ -65,11 +65,11 @@ public class Skull : MonoBehaviour {
 	public bool raycast(Vector3 origin, Vector3 direction, out SphereCollider hitCollider, out float dist) {
 		if (sphereCollider != null) {
 			var c = sphereCollider.transform.TransformPoint(sphereCollider.center);
-			var proj = MathHelper.calculateLinePointMinDistance(origin, direction, c);
+			var distToRay = MathHelper.calculateLinePointMinDistance(origin, direction, c);
 			// dist is the distance along the ray to the centre, so a nearer collider hides the skull;
 			// a skull behind the origin is not hit.
 			dist = Vector3.Dot(c - origin, direction.normalized);
-			if (proj <= sphereCollider.radius && dist >= 0) {
+			if (distToRay <= sphereCollider.radius && dist >= 0) {
 				hitCollider = sphereCollider;
 				return true;
 			}

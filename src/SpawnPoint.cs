@@ -109,22 +109,22 @@ public class SpawnPoint : MonoBehaviour
                 position.x += UnityEngine.Random.Range(-radius, radius);
                 position.z += UnityEngine.Random.Range(-radius, radius);
                 GameObject go = Instantiate(asset, position, Quaternion.identity) as GameObject;
-                Zombie zt = go.ensureComponent<Zombie>();
-                zt.moveSpeed = UnityEngine.Random.Range(minZombieSpeed, maxZombieSpeed);
-                zt.rotateSpeed = 90;
+                Zombie zombie = go.ensureComponent<Zombie>();
+                zombie.moveSpeed = UnityEngine.Random.Range(minZombieSpeed, maxZombieSpeed);
+                zombie.rotateSpeed = 90;
                 if (skullCount >= 0)
                 {
-                    zt.skullCount = skullCount;
+                    zombie.skullCount = skullCount;
                 }
-                GroupedObject g = go.AddComponent<GroupedObject>();
-                g.groupName = groupName;
+                GroupedObject groupedObject = go.AddComponent<GroupedObject>();
+                groupedObject.groupName = groupName;
                 zombieCount--;
                 yield return null;
                 // followPathNames must hold at least one name by now. The path is set one frame
                 // after the zombie is created.
                 string pathName = RandomHelper.pickRandom(followPathNames);
                 Vector3 destination = FollowPath.findPathByName(pathName).getEnd();
-                zt.followPath(pathName, destination);
+                zombie.followPath(pathName, destination);
             }
         }
         isActivelySpawning = false;

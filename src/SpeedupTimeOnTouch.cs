@@ -3,7 +3,7 @@ using UnityEngine;
 public class SpeedupTimeOnTouch : MonoBehaviour {
 	
 	public float fastTimeScale;
-	private int inputHandler;
+	private int inputAreaHandle;
 
 	private const float normalTimeScale = 1.0f;
 	
@@ -13,7 +13,7 @@ public class SpeedupTimeOnTouch : MonoBehaviour {
 		if (AreaTouchManager.instance == null)
 			return;
 		
-		AreaTouchManager.instance.unregisterArea (inputHandler);
+		AreaTouchManager.instance.unregisterArea (inputAreaHandle);
 	}
 
 	/// <summary>
@@ -27,7 +27,7 @@ public class SpeedupTimeOnTouch : MonoBehaviour {
 		var rect = new Rect(Screen.width  * 1.0f / 3.0f, Screen.height * 1.0f / 3.0f,
 							Screen.width  * 1.0f / 3.0f, Screen.height * 1.0f / 3.0f);
 		
-		inputHandler = AreaTouchManager.instance.registerScreenSpaceArea (0, rect, (touch) => {
+		inputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea (0, rect, (touch) => {
 			// Speed-up only begins while the camera is locked; the last callback restores normal
 			// speed when the touch ends.
 			if(Data.instance.cameraLocked) {

@@ -12,7 +12,7 @@ public class Tunnel : MonoBehaviour {
 	/// </summary>
 	private const int PART_HEIGHT = 45, PARTS = 5;
 
-	Vector3 _camerPos;
+	Vector3 _cameraTarget;
 	GameObject _detailContainer;
 
 	// Use this for initialization
@@ -48,7 +48,7 @@ public class Tunnel : MonoBehaviour {
 	private void createCameraPos()
 	{
 		// Integer Range excludes the maximum, so x and z are each -1, 0 or 1.
-		_camerPos = new Vector3((float)Random.Range(-1, 2), 0, (float)Random.Range(-1, 2)); 
+		_cameraTarget = new Vector3((float)Random.Range(-1, 2), 0, (float)Random.Range(-1, 2)); 
 		Invoke("createCameraPos", 3);
 	}
 	
@@ -82,25 +82,25 @@ public class Tunnel : MonoBehaviour {
 	}
 
 
-	const float CAMER_SPEED = 2f,
-				CAMER_ROTATION = 2f;
+	const float CAMERA_SPEED = 2f,
+				CAMERA_ROTATION = 2f;
 	private void moveCameraAndPosTunnel()
 	{
-		Camera.main.transform.Rotate(0, 0, CAMER_ROTATION);
-		Vector3 camerPosLoc = Camera.main.transform.localPosition;
-		camerPosLoc.y -= CAMER_SPEED;
-		Camera.main.transform.localPosition = camerPosLoc;
+		Camera.main.transform.Rotate(0, 0, CAMERA_ROTATION);
+		Vector3 cameraLocalPos = Camera.main.transform.localPosition;
+		cameraLocalPos.y -= CAMERA_SPEED;
+		Camera.main.transform.localPosition = cameraLocalPos;
 		// Only x and z are steered toward the target; copying y keeps the lerp from slowing the
 		// descent.
-		_camerPos.y = camerPosLoc.y;
+		_cameraTarget.y = cameraLocalPos.y;
 
-		Camera.main.transform.localPosition = Vector3.Lerp(Camera.main.transform.localPosition, _camerPos, 0.025f);
-		camerPosLoc = Camera.main.transform.localPosition;
+		Camera.main.transform.localPosition = Vector3.Lerp(Camera.main.transform.localPosition, _cameraTarget, 0.025f);
+		cameraLocalPos = Camera.main.transform.localPosition;
 		// Near the bottom the camera jumps back to 225 and the parts shift up by one height,
 		// giving a seamless loop.
-		if (camerPosLoc.y - CAMER_SPEED <= 180) {
-			camerPosLoc.y = 225;
-			Camera.main.transform.localPosition = camerPosLoc; 
+		if (cameraLocalPos.y - CAMERA_SPEED <= 180) {
+			cameraLocalPos.y = 225;
+			Camera.main.transform.localPosition = cameraLocalPos; 
 			repositionTunnelParts();
 		}
 	}

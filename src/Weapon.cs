@@ -157,8 +157,8 @@ public class Weapon : MonoBehaviour {
 		Vector3 sphereCenter = sphereCollider.transform.position;
 		// The sphere point faces the ray origin, not where the ray crosses the sphere. For
 		// example, origin (0,0,10), centre (0,0,0) and radius 1 give (0,0,1).
-		Vector3 rayDirection = (origin - sphereCenter).normalized;
-		Vector3 fakeSpherePos = sphereCenter + (rayDirection * sphereCollider.radius);
+		Vector3 centerToOrigin = (origin - sphereCenter).normalized;
+		Vector3 fakeSpherePos = sphereCenter + (centerToOrigin * sphereCollider.radius);
 		return fakeSpherePos;
 	}
 

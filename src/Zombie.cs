@@ -218,11 +218,10 @@ public class Zombie : MonoBehaviour
 		stateMachine.addStateEnterAction(State.CHASING, () => {
 			
 			animController.trigger(ZombieAnimationController.Trigger.DO_START_MOVING);
-			// Despite the name, this points from the player to the zombie in full 3D. The target
-			// lies 0.9 * attackDistance from the player, just inside attack range, turned by up to
-			// 45 degrees either way around Y so zombies do not converge on one spot.
-			var playerDirectionXY = transform.position - player.transform.position;
-			var chaseOffset = playerDirectionXY.normalized * 0.9f * attackDistance;
+			// The target lies 0.9 * attackDistance from the player, just inside attack range, turned by
+			// up to 45 degrees either way around Y so zombies do not converge on one spot.
+			var playerToZombie = transform.position - player.transform.position;
+			var chaseOffset = playerToZombie.normalized * 0.9f * attackDistance;
 			float randAngle = RandomHelper.next(-45f, 45f);
 			chaseTarget = player.transform.position + Quaternion.AngleAxis(randAngle, new Vector3(0, 1, 0)) * chaseOffset;
 				

@@ -14,8 +14,8 @@ public class ZombieVariants : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		// Requires a "zombie" child with an "Armature/hip" path and a renderer, or Start throws.
-		Transform _child = transform.Find("zombie").Find("Armature/hip");
-		Material[] materials = _child.renderer.materials;
+		Transform hip = transform.Find("zombie").Find("Armature/hip");
+		Material[] materials = hip.renderer.materials;
 
 		// The float overload of Random.Range includes both ends, so size is uniform between 90%
 		// and 100%.
@@ -29,6 +29,6 @@ public class ZombieVariants : MonoBehaviour {
 			materials[i].SetTextureOffset("_MainTex", _offsets[Random.Range(0, 4)]);
 		}
 
-		_child.renderer.materials = materials;
+		hip.renderer.materials = materials;
 	}
 }
