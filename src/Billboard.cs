@@ -22,7 +22,6 @@ public class Billboard : MonoBehaviour {
 		
 		screenPoint.z = hudCamera.near;
 		
-		Vector3 moveTo = hudCamera.ScreenToWorldPoint(screenPoint);
-		transform.position = moveTo;
+		transform.position = hudCamera.ScreenToWorldPoint(screenPoint);
 	}	
 }

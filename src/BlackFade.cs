@@ -63,7 +63,7 @@ public class BlackFade : MonoBehaviour
 				// covering after fading out.
 				if(_fadeEndAlpha == 0)
 				{
-					Transform t = (Transform)_gameobject.transform.Find("fadeCamera");
+					Transform t = _gameobject.transform.Find("fadeCamera");
 					if(t != null) t.gameObject.SetActive(false);
 				}
 				if(_callback != null) _callback();

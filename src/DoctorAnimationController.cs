@@ -103,7 +103,7 @@ public class DoctorAnimationController : MonoBehaviour
 				Debug.LogWarning("STOP BEAM");
 				if(beamParticle != null)
 				{
-						ParticleSystem ps = beamParticle.gameObject.findComponentDeep<ParticleSystem>();
+						ParticleSystem ps = beamParticle.findComponentDeep<ParticleSystem>();
 						float rateStart = ps.emissionRate;
 						float rateEnd = 0;
 						float startTime = Time.time;

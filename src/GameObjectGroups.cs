@@ -46,8 +46,7 @@ public class GameObjectGroups : MonoBehaviour {
 	}
 	
 	public void removeFromGroup(string groupName, GameObject o) {
-		HashSet<GameObject> group = getGroup(groupName);
-		group.Remove(o);
+		getGroup(groupName).Remove(o);
 	}
 	
 	public void removeFromAllGroups(GameObject o) {
@@ -80,8 +79,7 @@ public class GameObjectGroups : MonoBehaviour {
 	}
 	
 	public int countObjectsInGroup(string groupName) {
-		HashSet<GameObject> group = getGroup(groupName);
-		return group.Count;
+		return getGroup(groupName).Count;
 	}
 	
 	void OnDestroy() {

@@ -584,7 +584,7 @@ public class Hud2 : MonoBehaviour
 	
 	void alignDisplay() {
 		// Corners are placed horizontally at 4 times the aspect ratio; 16:9 gives about 7.11.
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 		float cornerOffsetX = ratio * 4;
 		
 		Vector3 p = transform.Find("hud/Display/UpLeft").localPosition;p.x = cornerOffsetX;

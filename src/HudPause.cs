@@ -171,7 +171,7 @@ public class HudPause : MonoBehaviour {
 			var blackAreaTransform = transform.Find("hud/Extras/Black");
 			blackAreaTransform.localPosition = new Vector3(0.0f, -0.35f, 0.0f);
 				
-			float currentAspectRatio = (float) Screen.width / (float) Screen.height;
+			float currentAspectRatio = (float) Screen.width / Screen.height;
 
 			// Widens the black backdrop by the aspect ratio; at 16:9 the x scale is about 7.1.
 			float scaleCorrect = currentAspectRatio * 4;

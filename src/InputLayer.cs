@@ -89,9 +89,7 @@ public class InputLayer : MonoBehaviour
 		RaycastHit hit;
 		// Only this collider is tested; other colliders in front of it along the ray do not block
 		// the result.
-		bool result = collider.Raycast( interactionRay, out hit, float.PositiveInfinity);
-		
-		return result;
+		return collider.Raycast( interactionRay, out hit, float.PositiveInfinity);
 	}
 
 	/**

@@ -202,8 +202,7 @@ public class MeshCutter {
     /// object scale is not applied.
     /// </summary>
     private static float calculateEnclosingAABBRadius(Bounds bounds) {
-        Vector3 wh = bounds.extents;
-        return wh.magnitude;
+        return bounds.extents.magnitude;
     }
 
     public static bool isPointOnPlaneSide(Vector3 point, Vector3 pointOnSlicePlane, Vector3 slicePlaneNormal) {
@@ -405,7 +404,7 @@ public class MeshCutter {
         }
         // Divides by zero when the loop is empty, but at least one intersection is certain here,
         // so there are at least two points.
-        center /= (float)cutEdgePoints.Count;
+        center /= cutEdgePoints.Count;
 
         int count = cutEdgePoints.Count;
         // Fan from the loop's average point. Index (i+1) % count closes the loop. Where the last

@@ -259,7 +259,7 @@ public static class MeshGeometryHelper {
             baryArea += area;
             center += t.calculateCenter() * area;
         }
-        center /= (float)baryArea;
+        center /= baryArea;
         DebugHelperDraw.addDrawCall(() => {
             DebugHelper.drawDiamond(center, 0.05f, Color.yellow);
         });

@@ -148,9 +148,7 @@ public class Navigation : MonoBehaviour {
 	}
 
 	private float denoisedMagneticHeading () {
-		var multiStepAverage = magneticHeadingQueue.getDenoised();
-
-		return multiStepAverage;
+		return magneticHeadingQueue.getDenoised();
 	}
 	
 	public void forceLookAt(Vector3 position) {
@@ -169,15 +167,13 @@ public class Navigation : MonoBehaviour {
 			lockedMagneticHeading = v.y;
 		}
 		
-		float lerpTime = gyroDamp;
-		
 		if(!Data.instance.cameraLocked) {
 			var currentHeading	 = locked ? lockedMagneticHeading :
 								  (denoisedMagneticHeading() - zeroMagneticHeading);
 			
 			Quaternion targetRotation = Quaternion.Euler(0, currentHeading, 0);
 			
-			transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, lerpTime);
+			transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, gyroDamp);
 		}
 
 		accelerationZ.Enqueue(Input.acceleration.z);
@@ -185,7 +181,7 @@ public class Navigation : MonoBehaviour {
 		// Tilt maps to pitch: acceleration z of 1 gives -45 degrees.
 		Quaternion newRotation = Quaternion.Euler(accelerationZ.getDenoised() * -45, 0, 0);
 			
-		_innerCamera.localRotation = Quaternion.Lerp(_innerCamera.localRotation, newRotation, lerpTime);
+		_innerCamera.localRotation = Quaternion.Lerp(_innerCamera.localRotation, newRotation, gyroDamp);
 	}
 	
 	public void toggleKeyboard(bool b) {

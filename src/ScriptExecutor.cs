@@ -94,10 +94,9 @@ public class ScriptExecutor : MonoBehaviour
         this.scriptPaused = false;
         // Splits on '\n' only. A trailing '\r' from CRLF text is removed by the Trim calls below.
         string[] lines = text.Split('\n');
-        string[] arrayLines = lines;
-        for (int i = 0; i < arrayLines.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
-            string line = arrayLines[i];
+            string line = lines[i];
             // A pause takes effect only between lines. A line already running goes on to its end.
             while (this.scriptPaused)
             {

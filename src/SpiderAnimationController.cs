@@ -66,7 +66,7 @@ public class SpiderAnimationController : MonoBehaviour {
 
 			// Copying into a local gives each lambda its own trigger value instead of sharing the
 			// loop variable.
-			var t = (Trigger)(int)o;
+			var t = (Trigger)o;
 
 			GetComponent<AnimationTester>().addTrigger(Enum.GetName(typeof(Trigger), t), () => {
 				stateMachine.notifyTrigger(t);

@@ -88,7 +88,7 @@ public class Stats
 		{
 				var hash = new Hashtable ();
 				foreach (var kv in statsMap)
-						hash [kv.Key.ToString ()] = kv.Value.ToString ();
+						hash [kv.Key] = kv.Value.ToString ();
 				
 				Debug.Log(string.Format ("save stats {0}", MiniJSON.jsonEncode (hash)));
 				UserPrefs.setValue (UserPrefs.Field.STATS, MiniJSON.jsonEncode (hash));

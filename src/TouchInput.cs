@@ -67,7 +67,7 @@ public static class TouchInput
 	
 	
 	public static TouchInput.Touch GetTouch(int index){
-		return (TouchInput.Touch)Input.GetTouch(index);
+		return Input.GetTouch(index);
 	}
 	
 	

@@ -40,7 +40,7 @@ public class Tunnel : MonoBehaviour {
 			detail.GetChild(i).renderer.enabled = (i == idx);
 		}
 		detail.localPosition = new Vector3(Random.Range(2f, 5f), 0, 0);
-		detail.RotateAround(Vector3.zero, Vector3.up, (float)Random.Range(0, 360));
+		detail.RotateAround(Vector3.zero, Vector3.up, Random.Range(0, 360));
 		// Reschedules itself, so a new decoration appears every 0.5 to 2.5 seconds for as long as
 		// the object lives.
 		Invoke("spawnDetail", Random.Range(0.5f, 2.5f));
@@ -48,7 +48,7 @@ public class Tunnel : MonoBehaviour {
 	private void createCameraPos()
 	{
 		// Integer Range excludes the maximum, so x and z are each -1, 0 or 1.
-		_cameraTarget = new Vector3((float)Random.Range(-1, 2), 0, (float)Random.Range(-1, 2)); 
+		_cameraTarget = new Vector3(Random.Range(-1, 2), 0, Random.Range(-1, 2)); 
 		Invoke("createCameraPos", 3);
 	}
 	
@@ -112,7 +112,7 @@ public class Tunnel : MonoBehaviour {
 		{
 			details.GetChild(i).renderer.enabled = (Random.Range(0, 3) == 1);
 		}
-		details.Rotate(0, 0, (float)Random.Range(0,360));
+		details.Rotate(0, 0, Random.Range(0,360));
 	}
 
 	private void repositionTunnelParts()

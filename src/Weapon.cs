@@ -135,8 +135,7 @@ public class Weapon : MonoBehaviour {
 
 	public bool hitCheck()
 	{
-		Ray ray = new Ray(this.transform.GetChild(0).position, this.transform.GetChild(0).forward);
-		var hitRay = ray;
+		var hitRay = new Ray(this.transform.GetChild(0).position, this.transform.GetChild(0).forward);
 		if (!useCenterInsteadOfMousePositionForRay)
 		{
 			hitRay = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -158,8 +157,7 @@ public class Weapon : MonoBehaviour {
 		// The sphere point faces the ray origin, not where the ray crosses the sphere. For
 		// example, origin (0,0,10), centre (0,0,0) and radius 1 give (0,0,1).
 		Vector3 centerToOrigin = (origin - sphereCenter).normalized;
-		Vector3 fakeSpherePos = sphereCenter + (centerToOrigin * sphereCollider.radius);
-		return fakeSpherePos;
+		return sphereCenter + (centerToOrigin * sphereCollider.radius);
 	}
 
 	bool raycastOnAll(Ray ray, out CollisionInfo collisionInfo, out bool isWall)

@@ -126,7 +126,7 @@ public class ZombieAnimationController : MonoBehaviour {
 			
 			// Copying into a local per iteration gives each lambda its own trigger value rather
 			// than one shared variable.
-			Trigger t = (Trigger)(int)action; // So that each closure gets its own copy
+			Trigger t = (Trigger)action; // So that each closure gets its own copy
 			GetComponent<AnimationTester>().addTrigger(System.Enum.GetName(typeof(Trigger), t), ()=>stateMachine.notifyTrigger(t));
 		}
 
