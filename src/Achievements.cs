@@ -39,10 +39,10 @@ public class Achievements {
                 var dict = MiniJSON.jsonDecode(statusString) as Hashtable;
                 // Key "0" holds the flags as comma-joined text, for example
                 // "True,False,False,True".
-                statusListAlice = ((string)dict[0.ToString()]).Split(new[] { ',' })
+                statusListAlice = ((string)dict[((int)Field.ALICE).ToString()]).Split(new[] { ',' })
                         .Select(bool.Parse).ToArray();
-                statusCombo = int.Parse((string)dict[1.ToString()]);
-                statusHeadshot = int.Parse((string)dict[2.ToString()]);
+                statusCombo = int.Parse((string)dict[((int)Field.COMBO).ToString()]);
+                statusHeadshot = int.Parse((string)dict[((int)Field.HEADSHOT).ToString()]);
             } catch {
                 // On a parse error, fields read before the failure keep their new values and the
                 // rest keep their defaults.
@@ -57,9 +57,9 @@ public class Achievements {
             statusHeadshot = Data.instance.stats.getHits(Stats.Field.HEAD);
 
         var dict = new Hashtable {
-                        {0.ToString(), string.Join(",", statusListAlice.Select(Convert.ToString).ToArray())},
-                        {1.ToString(), statusCombo.ToString()},
-                        {2.ToString(), statusHeadshot.ToString()},
+                        {((int)Field.ALICE).ToString(), string.Join(",", statusListAlice.Select(Convert.ToString).ToArray())},
+                        {((int)Field.COMBO).ToString(), statusCombo.ToString()},
+                        {((int)Field.HEADSHOT).ToString(), statusHeadshot.ToString()},
                     };
 		
         Debug.Log(String.Format("Achievements::save {0}", MiniJSON.jsonEncode(dict)));

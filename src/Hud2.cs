@@ -278,7 +278,7 @@ public class Hud2 : MonoBehaviour
 
 	//------------ GUN TOUCH INPUT HANDLING ------
 	void setupGunTouchHandling() {
-		_gunInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(0, _areaGun, 
+		_gunInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(INPUT_GAME, _areaGun, 
 		(touch) => {
 			_startDragPositionGun = screenCoordsFromTouch(touch);
 		}, 
@@ -326,7 +326,7 @@ public class Hud2 : MonoBehaviour
 		// Every callback bails out while the stick is inactive, so a drag that began before
 		// deactivation can leave _isDraggingController set; useController clears it when the
 		// camera locks.
-		_controllerInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(0, _areaController, 
+		_controllerInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(INPUT_GAME, _areaController, 
 		(touch) => {
 			if(!isTouchMovementControllerActive()) {
 				return;

@@ -86,17 +86,17 @@ public class HudPause : MonoBehaviour {
 	}
 
 	private void setupPauseTouchHandling () {
-		_pauseInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(0, _areaPauseBtn,
+		_pauseInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(Hud2.INPUT_GAME, _areaPauseBtn,
 		(touch) => {
 			togglePause(true);
 		});
 		
-		_pauseContinueInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(1, _areaContinueBtn,
+		_pauseContinueInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(Hud2.INPUT_MENU, _areaContinueBtn,
 		(touch) => {
 			togglePause(false);
 		});
 		
-		_pauseExitInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(1, _areaExitBtn,
+		_pauseExitInputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(Hud2.INPUT_MENU, _areaExitBtn,
 		(touch) => {
 			togglePause(false);
 			BlackFade.run(true, () => {
@@ -104,7 +104,7 @@ public class HudPause : MonoBehaviour {
 			});
 		});
 		
-		_pauseGiroAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(1, _areaGiroBtn,
+		_pauseGiroAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(Hud2.INPUT_MENU, _areaGiroBtn,
 		(touch) => {
 			// Gyroscope "on" means not keyboard, so the label and the stored preference are both
 			// the negation of isKeyboard.
@@ -116,7 +116,7 @@ public class HudPause : MonoBehaviour {
 			UserPrefs.setValue(UserPrefs.Field.GIROSCOPE, !navigation.isKeyboard);
 		});
 
-		_pauseMusicAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(1, _areaMusicBtn,
+		_pauseMusicAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(Hud2.INPUT_MENU, _areaMusicBtn,
 		(touch) => {
 			AudioManager.instance.enableMusic(!AudioManager.instance.useMusic);
 			string toggleOn  = "music on";
@@ -126,7 +126,7 @@ public class HudPause : MonoBehaviour {
 			UserPrefs.setValue(UserPrefs.Field.MUSIC, AudioManager.instance.useMusic);
 		});
 
-		_pauseSoundEFXAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(1, _areaSoundEFXBtn,
+		_pauseSoundEFXAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea(Hud2.INPUT_MENU, _areaSoundEFXBtn,
 		(touch) => {
 			AudioManager.instance.enableSoundEFX(!AudioManager.instance.useSoundEFX);
 			string toggleOn  = "soundEFX on";
@@ -136,7 +136,7 @@ public class HudPause : MonoBehaviour {
 			UserPrefs.setValue(UserPrefs.Field.SOUNDFX, AudioManager.instance.useSoundEFX);
 		});
 
-		_pauseSFXAreaHandle		  = AreaTouchManager.instance.registerScreenSpaceArea(1, _areaSFXBtn,
+		_pauseSFXAreaHandle		  = AreaTouchManager.instance.registerScreenSpaceArea(Hud2.INPUT_MENU, _areaSFXBtn,
 		(touch) => {
 			// The label is chosen from the value read before the flip, so "sfx no" shows when it
 			// was on and is now off.
@@ -162,7 +162,7 @@ public class HudPause : MonoBehaviour {
 	private void togglePause (bool enabled) {
 		if(enabled) {
 			Time.timeScale = 0;
-			AreaTouchManager.instance.setActiveLayer(1);
+			AreaTouchManager.instance.setActiveLayer(Hud2.INPUT_MENU);
 			
 			// Moving to -500 on every axis puts the display out of view instead of deactivating
 			// it.
@@ -200,7 +200,7 @@ public class HudPause : MonoBehaviour {
 			
 		} else {
 			// Unlike pausing, the touch layer is switched before time is restored.
-			AreaTouchManager.instance.setActiveLayer(0);
+			AreaTouchManager.instance.setActiveLayer(Hud2.INPUT_GAME);
 			Time.timeScale = 1;
 			
 			transform.Find("hud/Display").localPosition = Vector3.zero;

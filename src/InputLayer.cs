@@ -227,7 +227,7 @@ public class InputLayer : MonoBehaviour
 						//send long press message, if neccessary
 						if (currentTouchMoveDistanceCovered < TouchInput.clickTouchMaxDistanceInPx()
 						    && !currentTouchSentLongPressMessage
-						    && Time.time - currentTouchStartedAtTime > 1.0f) {
+						    && Time.time - currentTouchStartedAtTime > TouchInput.TOUCH_LONG_TIMEOUT) {
 							hit.a.SendMessageUpwards ("OnTouchLongPress", new Hit{ touch = touch, gameObject = hit.a }, SendMessageOptions.DontRequireReceiver);
 							currentTouchSentLongPressMessage = true;
 						}

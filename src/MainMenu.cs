@@ -141,10 +141,10 @@ public class MainMenu : MonoBehaviour
 
 						// Labels are refreshed from stored preferences before Options slides in,
 						// so they match even after a reset.
-						transform.Find(_pathMenuBtns[1] + "/APrefPauseBtn_switch/text").GetComponent<TextMesh>().text = (!UserPrefs.getBool(UserPrefs.Field.GIROSCOPE) ? "giroscope off" : "giroscope on");
-						transform.Find(_pathMenuBtns[1] + "/BPrefPauseBtn_switch/text").GetComponent<TextMesh>().text = (!UserPrefs.getBool(UserPrefs.Field.MUSIC) ? "music off" : "music on");
-						transform.Find(_pathMenuBtns[1] + "/CPrefPauseBtn_switch/text").GetComponent<TextMesh>().text = (!UserPrefs.getBool(UserPrefs.Field.SOUNDFX) ? "soundFX off" : "soundFX on");
-						transform.Find(_pathMenuBtns[1] + "/DPrefPauseBtn_switch/text").GetComponent<TextMesh>().text = (!UserPrefs.getBool(UserPrefs.Field.SFX) ? "sfx no" : "sfx yes");
+						transform.Find(_pathMenuBtns[(int)MenuPoint.Options] + "/APrefPauseBtn_switch/text").GetComponent<TextMesh>().text = (!UserPrefs.getBool(UserPrefs.Field.GIROSCOPE) ? "giroscope off" : "giroscope on");
+						transform.Find(_pathMenuBtns[(int)MenuPoint.Options] + "/BPrefPauseBtn_switch/text").GetComponent<TextMesh>().text = (!UserPrefs.getBool(UserPrefs.Field.MUSIC) ? "music off" : "music on");
+						transform.Find(_pathMenuBtns[(int)MenuPoint.Options] + "/CPrefPauseBtn_switch/text").GetComponent<TextMesh>().text = (!UserPrefs.getBool(UserPrefs.Field.SOUNDFX) ? "soundFX off" : "soundFX on");
+						transform.Find(_pathMenuBtns[(int)MenuPoint.Options] + "/DPrefPauseBtn_switch/text").GetComponent<TextMesh>().text = (!UserPrefs.getBool(UserPrefs.Field.SFX) ? "sfx no" : "sfx yes");
 					
 						showMenu(MenuPoint.Options);
 						break;

@@ -57,12 +57,12 @@ public class ScenePreloader : MonoBehaviour {
 		foreach(string levelName in Defines.ASSET_BUNDLE_SCENES){
 			
 			
-			string url = string.Format( "http://downloads.example/szh-asset-bundles/streamed-android-v{1}-{0}.unity3d", levelName, 2);
+			string url = string.Format( "http://downloads.example/szh-asset-bundles/streamed-android-v{1}-{0}.unity3d", levelName, Defines.ASSET_BUNDLE_VERSION);
 			
 			Debug.Log(string.Format("download {0}", url));
 			
 			// The second argument is the cache version; the same version value is used in the URL.
-			WWW www = WWW.LoadFromCacheOrDownload(url, 2);
+			WWW www = WWW.LoadFromCacheOrDownload(url, Defines.ASSET_BUNDLE_VERSION);
 			while(www != null && !www.isDone){
 				// Each file fills an equal share: with 4 files and the second at half done,
 				// progress is 0.25 plus 0.125.

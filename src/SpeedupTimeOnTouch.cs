@@ -27,7 +27,7 @@ public class SpeedupTimeOnTouch : MonoBehaviour {
 		var rect = new Rect(Screen.width  * 1.0f / 3.0f, Screen.height * 1.0f / 3.0f,
 							Screen.width  * 1.0f / 3.0f, Screen.height * 1.0f / 3.0f);
 		
-		inputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea (0, rect, (touch) => {
+		inputAreaHandle = AreaTouchManager.instance.registerScreenSpaceArea (Hud2.INPUT_GAME, rect, (touch) => {
 			// Speed-up only begins while the camera is locked; the last callback restores normal
 			// speed when the touch ends.
 			if(Data.instance.cameraLocked) {
